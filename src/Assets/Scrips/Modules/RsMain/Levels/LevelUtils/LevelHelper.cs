@@ -1,0 +1,23 @@
+using Assets.Libs.Core.Base.Constant;
+using Assets.Libs.Core.Base.Level;
+using Newtonsoft.Json;
+using UnityEngine;
+using Assets.Libs.Util;
+
+namespace Assets.Scrips.Modules.RsMain.Levels.LevelUtils {
+    public class LevelHelper {
+        public static BaseLevel GetLevel(string levelName) {
+            if (levelName == LevelName.SuperSensor) {
+                return new SuperSensorLevel();
+            } 
+            return null;
+        }
+
+        public static string GetLevelLoadingName(string levelName) {
+            if (levelName == LevelName.SuperSensor) {
+                return "LOADING";
+            }
+            return string.Empty;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Assets.Scrips.Modules.RsModules.LevelModules.Common {
+    public class SystemItem {
+        public void Init() {
+        }
+
+        public void Update() {
+        }
+
+        public void Destroy() {
+        }
+    }
+}
