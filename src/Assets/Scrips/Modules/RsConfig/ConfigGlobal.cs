@@ -1,11 +1,9 @@
 using System;
 using System.Collections;
 using System.IO;
-using Assets.Crs.RsAsset;
 using Assets.Libs.Common;
 using Assets.Libs.Core;
 using Assets.Scrips.Modules.RsConfig.CameraData;
-using Assets.Scrips.Modules.RsConfig.Config;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Networking;

@@ -1,7 +1,6 @@
 using Assets.Scrips.Modules.RsModules.LevelModules.Main.LevelData;
 using Assets.Scrips.Modules.RsModules.LevelModules.Main.UIPresenters;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
-using Assets.Libs.Core.Base.Presenter;
 
 namespace Assets.Scrips.Modules.RsMain.Levels {
     public class GlobalLevel {

@@ -1,6 +1,5 @@
 using Assets.Libs.Common;
 using Assets.Libs.Core;
-using Assets.Libs.Core.Base.Constant;
 using Assets.Libs.Core.Base.Level;
 using Assets.Scrips.Modules.RsEvent;
 using Assets.Libs.Util.Event;

@@ -2,7 +2,6 @@ using Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.LevelData;
 using Assets.Scrips.Modules.RsMain.Levels.LevelUtils;
 using Assets.Libs.Core;
 using Assets.Libs.Core.Base.Level;
-using Assets.Libs.Core.Base.Presenter;
 using Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters;
 using Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters;
 using Assets.Scrips.Modules.RsModules.Repository.Global;

@@ -1,8 +1,6 @@
-using Assets.Libs.Core.Base.Constant;
 using Assets.Libs.Core.Base.Level;
 using Newtonsoft.Json;
 using UnityEngine;
-using Assets.Libs.Util;
 
 namespace Assets.Scrips.Modules.RsMain.Levels.LevelUtils {
     public class LevelHelper {

@@ -1,7 +1,6 @@
 using System;
 using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
-using Assets.Libs.Util.Utils;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Main.LevelData
 {
