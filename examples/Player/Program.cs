@@ -39,7 +39,7 @@ namespace Player {
             }
             GameObject loading = new GameObject("LoadingLevel");
             LoadingLevel loadingLevel = loading.AddComponent<LoadingLevel>();
-            loadingLevel.textLoadingLevelName = new GameObject("TextLoadingLevelName").AddComponent<TextMeshProUGUI>();
+            loadingLevel.textLoadingLevelName = new GameObject("TextLoadingLevelName").AddComponent<TMP_Text>();
             loadingLevel.sliderProgress = new GameObject("SliderProgress").AddComponent<SliderManager>();
         }
 
