@@ -16,6 +16,8 @@
 //   Input.SetMousePosition(Vector3), Input.SetMouseButton(int, bool), Input.SetKey(KeyCode, bool),
 //   Input.SetAxis(string, float)          the input state; a changed button or key is Down/Up for that frame.
 //   Application.dataPath, Application.persistentDataPath   settable.
+//   Screen.currentResolution              settable: the display's size (1920x1080 by default); Screen.resolutions
+//                                         ends with it.
 using System;
 using System.Collections;
 using System.Collections.Generic;

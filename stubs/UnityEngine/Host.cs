@@ -182,7 +182,7 @@ namespace UnityEngine {
         public const int SystemSetting = -2;
     }
 
-    /// <summary>A screen the host may size; 1920x1080 until SetResolution.</summary>
+    /// <summary>A screen the host may size; 1920x1080 until SetResolution, on a display the host may size.</summary>
     public static class Screen {
         public static int width { get; private set; } = 1920;
 
@@ -192,12 +192,13 @@ namespace UnityEngine {
 
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
-        public static Resolution currentResolution => new Resolution { width = 1920, height = 1080, refreshRate = 60 };
+        /// <summary>The display's size; host API: settable, 1920x1080 until the host sets it.</summary>
+        public static Resolution currentResolution { get; set; } = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
 
-        public static Resolution[] resolutions => new[] {
-            new Resolution { width = 1280, height = 720, refreshRate = 60 },
-            new Resolution { width = 1920, height = 1080, refreshRate = 60 }
-        };
+        /// <summary>The display's modes, smallest first: 1280x720 where the display is larger, then the display's own.</summary>
+        public static Resolution[] resolutions => currentResolution.width > 1280 && currentResolution.height > 720
+            ? new[] { new Resolution { width = 1280, height = 720, refreshRate = 60 }, currentResolution }
+            : new[] { currentResolution };
 
         public static void SetResolution(int w, int h, bool fullscreen) {
             width = w;
