@@ -243,17 +243,14 @@ namespace Tests {
 
         [Fact]
         public void CameraMangerSwitchesToTheEdlCameraOnItsEvent() {
-            ProgramHost.ResetEngine();
+            ProgramHost.Start();
             ConfigGlobal config = Singleton<ConfigGlobal>.Instance;
             try {
-                CameraManger cameras = Make<CameraManger>("CameraManger");
-                cameras.pointCloudCamera = Make<Camera>("PointCloudCamera").gameObject;
-                cameras.edlCamera = Make<Camera>("EdlCamera").gameObject;
-                config.edlEnable = false;
-
-                ProgramHost.Frames(1);
+                CameraManger cameras = GameObject.Find("CameraManger").GetComponent<CameraManger>();
                 Assert.True(cameras.pointCloudCamera.activeSelf);
                 Assert.False(cameras.edlCamera.activeSelf);
+                Assert.Same(cameras.edlCamera.GetComponent<ImageEffectCameraMono>(), ImageEffectCameraMono.Instance);
+                Assert.Equal((Screen.width, Screen.height), (ImageEffectCameraMono.Instance.blendTex.width, ImageEffectCameraMono.Instance.blendTex.height));
                 config.edlEnable = true;
                 EventDispatcher.TriggerEvent("OnEdlEnableChange");
                 Assert.False(cameras.pointCloudCamera.activeSelf);
@@ -272,24 +269,17 @@ namespace Tests {
         }
 
         [Fact]
-        public void RenderingComponentsAskForDepthAndImageEffectHoldsAScreenTexture() {
-            ProgramHost.ResetEngine();
-            Camera main = Make<Camera>("Main Camera");
-            main.gameObject.tag = "MainCamera";
+        public void RenderingComponentsAskForDepth() {
+            ProgramHost.Start();
             Make<ScreenSpaceFog>("Fog");
             Camera lane = Make<Camera>("Lane");
             lane.gameObject.AddComponent<LaneRenderTexture>();
             Camera renderingLane = Make<Camera>("RenderingLane");
             renderingLane.gameObject.AddComponent<RenderingLaneRenderTexture>();
             ProgramHost.Frames(1);
-            Assert.Equal(DepthTextureMode.Depth, main.depthTextureMode);
+            Assert.Equal(DepthTextureMode.Depth, Camera.main.depthTextureMode);
             Assert.Equal(DepthTextureMode.Depth, lane.depthTextureMode);
             Assert.Equal(DepthTextureMode.Depth, renderingLane.depthTextureMode);
-
-            ImageEffectCameraMono first = Make<ImageEffectCameraMono>("Effect");
-            Assert.Equal((Screen.width, Screen.height), (first.blendTex.width, first.blendTex.height));
-            ImageEffectCameraMono second = Make<ImageEffectCameraMono>("Effect2");
-            Assert.Same(second, ImageEffectCameraMono.Instance);
             ProgramHost.Stop();
         }
     }

@@ -115,17 +115,17 @@ namespace Tests {
         }
 
         [Fact]
-        public void TooltipShowsItsTextAndHides() {
+        public void TooltipShowsItsTextOnHoverAndHides() {
             ProgramHost.Start();
             try {
                 Transform tooltip = View.Find("LoadingLayer/TooltipPanel");
-                // as in the scene, the UI camera stands in front of the canvas
-                GameObject.Find("UIBase/UICamera").transform.position = new Vector3(0, 0, -100);
-                EventDispatcher.TriggerEvent("OnShowTooltipChange", new Vector2(100, 100), "a tip", true);
+                GameObject device = View.Find("MainLayer/SuperSensorMainPanel/TopLeft/ButtonDeviceSetting").gameObject;
+                var hover = device.GetComponent<GameObjectTriggerHoverOver>();
+                hover.OnPointerEnter(new PointerEventData(EventSystem.current) { pointerEnter = device });
                 ProgramHost.Frames(1);
                 Assert.True(tooltip.gameObject.activeSelf);
-                Assert.Equal("a tip", tooltip.Find("Parent/Tooltip/Text (TMP)").GetComponent<TMP_Text>().text);
-                EventDispatcher.TriggerEvent("OnShowTooltipChange", Vector2.zero, string.Empty, false);
+                Assert.Equal("设备管理", tooltip.Find("Parent/Tooltip/Text (TMP)").GetComponent<TMP_Text>().text);
+                hover.OnPointerExit(new PointerEventData(EventSystem.current));
                 Assert.False(tooltip.gameObject.activeSelf);
             } finally {
                 ProgramHost.Stop();

@@ -7,7 +7,6 @@ using System.Text;
 using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
 using Assets.Plugins.SensorSdk.Scripts;
-using Assets.Scrips.Modules.RsComponents;
 using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
@@ -112,7 +111,8 @@ namespace Tests {
                 window.GetComponent<Button>().onClick.Invoke();
                 Assert.True(panel.Find("Bg").gameObject.activeSelf);
                 Assert.Same(texture, panel.Find("Center/RawImage").GetComponent<RawImage>().texture);
-                Assert.NotSame(texture, windowImage.texture);
+                RenderTexture pointCloud = Assert.IsType<RenderTexture>(windowImage.texture);
+                Assert.Same(pointCloud, GameObject.Find("MainCamera/MainCamera/PointCloudCamera").GetComponent<Camera>().targetTexture);
                 window.GetComponent<Button>().onClick.Invoke();
                 Assert.False(panel.Find("Center/RawImage").gameObject.activeSelf);
                 Assert.Same(texture, windowImage.texture);
@@ -299,11 +299,9 @@ namespace Tests {
         public void FpsLabelShowsTheRateAndTheSdkVersion() {
             ProgramHost.Start();
             try {
-                var fps = new GameObject("Fps").AddComponent<FpsMono>();
-                fps.textPerformanceStatus = new GameObject("Text").AddComponent<TMP_Text>();
                 ProgramHost.Frames(22);
                 Assert.NotEmpty(SensorSdkApi.GetVersion());
-                Assert.Equal("20hz  v" + SensorSdkApi.GetVersion(), fps.textPerformanceStatus.text);
+                Assert.Equal("20hz  v" + SensorSdkApi.GetVersion(), GameObject.Find("UIBase/FpsMono").GetComponent<TMP_Text>().text);
             } finally {
                 ProgramHost.Stop();
             }

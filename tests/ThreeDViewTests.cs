@@ -7,58 +7,27 @@ using Assets.Scrips.Modules.RsComponents;
 using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsConfig.CameraData;
 using Assets.Scrips.Modules.RsMain.Levels;
-using Assets.Scrips.Modules.RsMain.Levels.LevelUtils;
 using Tests.Support;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 namespace Tests {
     /// <summary>
     /// The 3D view: ThreeDInteractionPanel's buttons, face pick and axis labels, and CameraProperty on the
-    /// scene's main camera (a camera under a parent turned to look along -X, a synced camera, AutomaticDrive).
+    /// scene's main camera as the Player's scene holds it (looking along -X, with the EDL camera synced).
     /// </summary>
     public class ThreeDViewTests {
-        private static Camera _camera;
-        private static Camera _synced;
-        private static Transform _model;
+        private static Camera MainCamera => Camera.main;
+
+        private static Camera Synced => Camera.main.GetComponent<CameraProperty>().paramSyncCameraList[0];
+
+        private static Transform Model => GameObject.Find("AutomaticDrive").transform;
 
         private static CameraConfig Config => Singleton<ConfigGlobal>.Instance.CameraConfig;
 
         private static Transform Panel => GameObject.Find("UIBase/PointCloudView").transform.Find("MainLayer/ThreeDInteractionPanel");
-
-        /// <summary>Starts the program; the SuperSensor scene holds the camera rig as it loads, as a scene would.</summary>
-        private static void StartWithCamera() {
-            SceneManager.sceneLoaded += PutCameraInScene;
-            try {
-                ProgramHost.Start();
-            } finally {
-                SceneManager.sceneLoaded -= PutCameraInScene;
-            }
-        }
-
-        private static void PutCameraInScene(Scene scene, LoadSceneMode mode) {
-            if (scene.name != LevelName.SuperSensor) {
-                return;
-            }
-            _model = new GameObject("AutomaticDrive").transform;
-            _camera = NewCamera("MainCamera");
-            _camera.gameObject.tag = "MainCamera";
-            _synced = NewCamera("SyncCamera");
-            CameraProperty property = _camera.gameObject.AddComponent<CameraProperty>();
-            property.currentCamera = _camera;
-            property.paramSyncCameraList.Add(_synced);
-        }
-
-        private static Camera NewCamera(string name) {
-            var root = new GameObject(name);
-            root.transform.localRotation = Quaternion.Euler(0, -90, 0);
-            var camera = new GameObject(name).AddComponent<Camera>();
-            camera.transform.SetParent(root.transform, false);
-            return camera;
-        }
 
         private static void Stop() {
             EventSystem.pointerOverGameObject = false;
@@ -89,7 +58,7 @@ namespace Tests {
         }
 
         /// <summary>The camera's pitch as CameraProperty measures it: from its forward to -X, about Z.</summary>
-        private static float Pitch() => Vector3.SignedAngle(_camera.transform.forward, new Vector3(-1, 0, 0), Vector3.forward);
+        private static float Pitch() => Vector3.SignedAngle(MainCamera.transform.forward, new Vector3(-1, 0, 0), Vector3.forward);
 
         private static void Press(int button) {
             Input.SetMousePosition(new Vector3(500, 500, 0));
@@ -105,32 +74,32 @@ namespace Tests {
 
         [Fact]
         public void FacePickAppliesTheViewsPoseAndResetReturnsToTheFreeView() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
                 CameraPose free = Config.cameraPoseConfig[CameraView.FrontView];
-                AssertNear(free.position, _camera.transform.localPosition);
-                Assert.False(_camera.orthographic);
+                AssertNear(free.position, MainCamera.transform.localPosition);
+                Assert.False(MainCamera.orthographic);
 
                 PickFace("Cube_top");
                 Assert.Equal(CameraView.Top, Config.currentCameraView);
                 CameraPose top = Config.cameraPoseConfig[CameraView.Top];
-                foreach (Camera camera in new[] { _camera, _synced }) {
+                foreach (Camera camera in new[] { MainCamera, Synced }) {
                     AssertNear(top.position, camera.transform.localPosition);
                     Assert.True(camera.orthographic);
                     Assert.Equal(top.size, camera.orthographicSize);
                 }
-                AssertNear(new Vector3(-36f, -4.35f, 0.174999f), _camera.transform.parent.localPosition);
-                Assert.True(Quaternion.Euler(0, 0, 90) == _model.localRotation);
+                AssertNear(new Vector3(-36f, -4.35f, 0.174999f), MainCamera.transform.parent.localPosition);
+                Assert.True(Quaternion.Euler(0, 0, 90) == Model.localRotation);
                 Assert.True(Panel.Find("TopRight/BtnRotateLeft").gameObject.activeSelf);
 
                 Click("BtnReset");
                 Assert.Equal(CameraView.FrontView, Config.currentCameraView);
                 Assert.False(Panel.Find("TopRight/BtnRotateLeft").gameObject.activeSelf);
                 Assert.False(Panel.Find("TopRight/BtnRotateRight").gameObject.activeSelf);
-                AssertNear(free.position, _camera.transform.localPosition);
-                AssertNear(Vector3.zero, _camera.transform.parent.localPosition);
-                Assert.Equal(free.fov, _synced.fieldOfView);
-                Assert.True(Quaternion.identity == _model.localRotation);
+                AssertNear(free.position, MainCamera.transform.localPosition);
+                AssertNear(Vector3.zero, MainCamera.transform.parent.localPosition);
+                Assert.Equal(free.fov, Synced.fieldOfView);
+                Assert.True(Quaternion.identity == Model.localRotation);
             } finally {
                 Stop();
             }
@@ -138,18 +107,18 @@ namespace Tests {
 
         [Fact]
         public void RotateButtonsTurnTheCameraAboutItsZInFixedViewsOnly() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
                 Click("BtnRotateLeft");
-                Assert.True(Quaternion.identity == _camera.transform.localRotation);
+                Assert.True(Quaternion.identity == MainCamera.transform.localRotation);
 
                 PickFace("Cube_left");
                 Click("BtnRotateLeft");
-                Assert.True(Quaternion.Euler(0, 0, -90) == _camera.transform.localRotation);
-                Assert.True(Quaternion.Euler(0, 0, -90) == _synced.transform.localRotation);
+                Assert.True(Quaternion.Euler(0, 0, -90) == MainCamera.transform.localRotation);
+                Assert.True(Quaternion.Euler(0, 0, -90) == Synced.transform.localRotation);
                 Click("BtnRotateRight");
                 Click("BtnRotateRight");
-                Assert.True(Quaternion.Euler(0, 0, 90) == _synced.transform.localRotation);
+                Assert.True(Quaternion.Euler(0, 0, 90) == Synced.transform.localRotation);
             } finally {
                 Stop();
             }
@@ -157,13 +126,8 @@ namespace Tests {
 
         [Fact]
         public void AxisLabelsFollowTheAxisModelOnTheUiCamera() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
-                // A UI camera of one world unit a pixel, 100 in front of the panel's plane.
-                Camera uiCamera = GameObject.Find("UIBase/UICamera").GetComponent<Camera>();
-                uiCamera.orthographic = true;
-                uiCamera.orthographicSize = Screen.height / 2f;
-                uiCamera.transform.position = new Vector3(0, 0, -100);
                 Transform axis = Panel.Find("TopRight/AxisRoot/AxisParent");
                 axis.Find("ModelX").localPosition = new Vector3(10, 0, 0);
                 axis.Find("ModelY").localPosition = new Vector3(0, 10, 0);
@@ -176,7 +140,7 @@ namespace Tests {
                 AssertNear(new Vector3(0, 10, 0), labelY.anchoredPosition3D);
 
                 PickFace("Cube_top");
-                Assert.True(_model.localRotation == axis.localRotation);
+                Assert.True(Model.localRotation == axis.localRotation);
                 Thread.Sleep(60);
                 ProgramHost.Frames(1);
                 AssertNear(new Vector3(0, 10, 0), labelX.anchoredPosition3D);
@@ -188,7 +152,7 @@ namespace Tests {
 
         [Fact]
         public void AxisHidesWhileTheRgbWindowIsInFullView() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
                 Button window = GameObject.Find("UIBase/PointCloudView").transform
                     .Find("MainLayer/ImageTexturePanel/TopRight/WindowParent/RawImageRgb").GetComponent<Button>();
@@ -204,16 +168,16 @@ namespace Tests {
 
         [Fact]
         public void KeysMoveTheFreeViewAlongTheCamerasAxes() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
-                Transform t = _camera.transform;
+                Transform t = MainCamera.transform;
                 Vector3 start = t.position;
                 Keys(true, KeyCode.W, KeyCode.D, KeyCode.E);
                 ProgramHost.Frames(1);
                 Keys(false, KeyCode.W, KeyCode.D, KeyCode.E);
                 float step = 8f * ProgramHost.FrameTime;
                 AssertNear(start + (t.forward + t.right + t.up) * step, t.position);
-                AssertNear(t.localPosition, _synced.transform.localPosition);
+                AssertNear(t.localPosition, Synced.transform.localPosition);
 
                 Keys(true, KeyCode.S, KeyCode.A, KeyCode.Q);
                 ProgramHost.Frames(1);
@@ -226,23 +190,23 @@ namespace Tests {
 
         [Fact]
         public void WheelZoomsAlongForwardInTheFreeViewAndScalesTheSizeInFixedViews() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
-                Transform t = _camera.transform;
+                Transform t = MainCamera.transform;
                 Vector3 start = t.position;
                 Input.SetAxis("Mouse ScrollWheel", -0.1f);
                 ProgramHost.Frames(1);
                 AssertNear(start - t.forward, t.position);
-                AssertNear(t.localPosition, _synced.transform.localPosition);
+                AssertNear(t.localPosition, Synced.transform.localPosition);
 
                 PickFace("Cube_right");
                 start = t.position;
                 ProgramHost.Frames(1);
-                Assert.Equal(4f * 0.92f, _camera.orthographicSize, 4);
-                Assert.Equal(4f * 0.92f, _synced.orthographicSize, 4);
+                Assert.Equal(4f * 0.92f, MainCamera.orthographicSize, 4);
+                Assert.Equal(4f * 0.92f, Synced.orthographicSize, 4);
                 Input.SetAxis("Mouse ScrollWheel", 0.1f);
                 ProgramHost.Frames(1);
-                Assert.Equal(4f * 0.92f * 1.08f, _camera.orthographicSize, 4);
+                Assert.Equal(4f * 0.92f * 1.08f, MainCamera.orthographicSize, 4);
                 AssertNear(start, t.position);
             } finally {
                 Stop();
@@ -251,14 +215,14 @@ namespace Tests {
 
         [Fact]
         public void LeftDragTurnsTheModelAndOrbitsThePitchUpTo82Degrees() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
-                Transform t = _camera.transform;
+                Transform t = MainCamera.transform;
                 float distance = t.position.magnitude;
                 Press(0);
                 Drag(100, 0);
-                Assert.True(Quaternion.Euler(0, -50, 0) == _model.localRotation);
-                Assert.True(_model.localRotation == Panel.Find("TopRight/AxisRoot/AxisParent").localRotation);
+                Assert.True(Quaternion.Euler(0, -50, 0) == Model.localRotation);
+                Assert.True(Model.localRotation == Panel.Find("TopRight/AxisRoot/AxisParent").localRotation);
 
                 Drag(0, 20);
                 Assert.Equal(5f, Pitch(), 2);
@@ -269,7 +233,7 @@ namespace Tests {
                 float pitch = Pitch();
                 Assert.InRange(pitch, 77f, 82f);
                 Assert.True(Quaternion.Euler(pitch, 0, 0) == Panel.Find("TopRight/AxisRoot").localRotation);
-                Assert.True(t.localRotation == _synced.transform.localRotation);
+                Assert.True(t.localRotation == Synced.transform.localRotation);
 
                 // A sideways drag does not pitch.
                 Drag(100, 10);
@@ -281,15 +245,15 @@ namespace Tests {
 
         [Fact]
         public void RightDragPansTheFreeAndTheFixedViews() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
-                Transform t = _camera.transform;
+                Transform t = MainCamera.transform;
                 Vector3 start = t.position;
                 Press(1);
                 Drag(100, 0);
                 float perPixel = 2f * Mathf.Tan(22.5f * Mathf.Deg2Rad) / Screen.height;
                 AssertNear(start - t.right * (100 * perPixel * 10f), t.position);
-                AssertNear(t.localPosition, _synced.transform.localPosition);
+                AssertNear(t.localPosition, Synced.transform.localPosition);
                 Input.SetMouseButton(1, false);
                 ProgramHost.Frames(1);
 
@@ -305,16 +269,16 @@ namespace Tests {
 
         [Fact]
         public void NothingMovesWhileThePointerIsOverUi() {
-            StartWithCamera();
+            ProgramHost.Start();
             try {
                 EventSystem.pointerOverGameObject = true;
-                Transform t = _camera.transform;
+                Transform t = MainCamera.transform;
                 Vector3 start = t.position;
                 Keys(true, KeyCode.W);
                 Input.SetAxis("Mouse ScrollWheel", 0.1f);
                 Press(0);
                 Drag(100, 20);
-                Assert.True(Quaternion.identity == _model.localRotation);
+                Assert.True(Quaternion.identity == Model.localRotation);
                 AssertNear(start, t.position);
 
                 PickFace("Cube_back");
@@ -323,7 +287,7 @@ namespace Tests {
                 Press(1);
                 Drag(100, 20);
                 AssertNear(start, t.position);
-                Assert.Equal(4f, _camera.orthographicSize);
+                Assert.Equal(4f, MainCamera.orthographicSize);
             } finally {
                 Stop();
             }

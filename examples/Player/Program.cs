@@ -1,14 +1,18 @@
 // The host's part of a start, in place of Unity's player and the project's scenes: it points
-// Application.dataPath at src/Assets, puts Main into the first scene, puts LoadingLevel into the
-// Loading scene, and runs frames. No more than that: everything else is the program's own code.
+// Application.dataPath at src/Assets, puts Main into the first scene, puts into the Loading and
+// SuperSensor scenes the objects that the code looks up there, and runs frames. No more than that:
+// everything else is the program's own code.
 using System;
 using System.IO;
+using Assets.PostBlendKit;
+using Assets.Scrips.Modules.RsComponents;
 using Assets.Scrips.Modules.RsMain.Levels;
 using Assets.Scrips.Modules.RsMain.Levels.LevelUtils;
 using Michsky.MUIP;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Player {
     public static class Program {
@@ -31,16 +35,54 @@ namespace Player {
         }
 
         /// <summary>
-        /// The Loading scene holds LoadingLevel with its two Inspector fields set.
+        /// Puts in the scene's objects with their Inspector fields set, as the scene holds them. The Loading
+        /// scene holds LoadingLevel; the SuperSensor scene holds the UI camera in front of the canvas, the
+        /// camera rig, the point-cloud RenderTexture, CameraManger with the EDL camera, and the FPS label.
         /// </summary>
-        private static void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
-            if (scene.name != LevelName.Loading) {
+        public static void OnSceneLoaded(Scene scene, LoadSceneMode mode) {
+            if (scene.name == LevelName.Loading) {
+                LoadingLevel loadingLevel = new GameObject("LoadingLevel").AddComponent<LoadingLevel>();
+                loadingLevel.textLoadingLevelName = new GameObject("TextLoadingLevelName").AddComponent<TMP_Text>();
+                loadingLevel.sliderProgress = new GameObject("SliderProgress").AddComponent<SliderManager>();
                 return;
             }
-            GameObject loading = new GameObject("LoadingLevel");
-            LoadingLevel loadingLevel = loading.AddComponent<LoadingLevel>();
-            loadingLevel.textLoadingLevelName = new GameObject("TextLoadingLevelName").AddComponent<TMP_Text>();
-            loadingLevel.sliderProgress = new GameObject("SliderProgress").AddComponent<SliderManager>();
+            if (scene.name != LevelName.SuperSensor) {
+                return;
+            }
+            // The canvas has one unit a pixel; its UI camera looks at it from 100 in front.
+            Transform uiBase = new GameObject("UIBase").transform;
+            Camera uiCamera = NewChild<Camera>("UICamera", uiBase);
+            uiCamera.orthographic = true;
+            uiCamera.orthographicSize = Screen.height / 2f;
+            uiCamera.transform.position = new Vector3(0, 0, -100);
+
+            // The rig looks along -X; the EDL camera shares the main camera's parent, pose and projection.
+            Transform rig = new GameObject("MainCamera").transform;
+            rig.localRotation = Quaternion.Euler(0, -90, 0);
+            Camera mainCamera = NewChild<Camera>("MainCamera", rig);
+            mainCamera.gameObject.tag = "MainCamera";
+            Camera pointCloudCamera = NewChild<Camera>("PointCloudCamera", mainCamera.transform);
+            Camera edlCamera = NewChild<Camera>("EdlCamera", rig);
+            edlCamera.gameObject.AddComponent<ImageEffectCameraMono>();
+            CameraProperty cameraProperty = mainCamera.gameObject.AddComponent<CameraProperty>();
+            cameraProperty.currentCamera = mainCamera;
+            cameraProperty.paramSyncCameraList.Add(edlCamera);
+
+            GameObject.Find("UIBase/PointCloudView/MainLayer/ImageTexturePanel/TopRight/RenderTextureImage")
+                .GetComponent<RawImage>().texture = new RenderTexture(Screen.width, Screen.height, 24);
+
+            CameraManger cameraManger = new GameObject("CameraManger").AddComponent<CameraManger>();
+            cameraManger.pointCloudCamera = pointCloudCamera.gameObject;
+            cameraManger.edlCamera = edlCamera.gameObject;
+
+            TMP_Text fpsLabel = NewChild<TMP_Text>("FpsMono", uiBase);
+            fpsLabel.gameObject.AddComponent<FpsMono>().textPerformanceStatus = fpsLabel;
+        }
+
+        private static T NewChild<T>(string name, Transform parent) where T : Component {
+            T component = new GameObject(name).AddComponent<T>();
+            component.transform.SetParent(parent, false);
+            return component;
         }
 
         private static string FindRepoRoot() {

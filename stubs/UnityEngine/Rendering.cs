@@ -124,6 +124,12 @@ namespace UnityEngine {
     public class RenderTexture : Texture {
         private RenderTexture() { }
 
+        /// <summary>A texture asset of the given size, as a scene holds one; the depth buffer is not kept.</summary>
+        public RenderTexture(int width, int height, int depth) {
+            this.width = width;
+            this.height = height;
+        }
+
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, Experimental.Rendering.GraphicsFormat format,
             int antiAliasing, RenderTextureMemoryless memorylessMode, VRTextureUsage vrUsage, bool useDynamicScale) =>
             new RenderTexture { width = width, height = height };

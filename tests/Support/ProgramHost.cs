@@ -1,11 +1,7 @@
 using System;
 using System.IO;
-using Assets.Libs.Core;
 using Assets.Scrips.Modules.RsMain;
-using Assets.Scrips.Modules.RsMain.Levels;
 using Assets.Scrips.Modules.RsMain.Levels.LevelUtils;
-using Michsky.MUIP;
-using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -14,8 +10,8 @@ using Xunit;
 
 namespace Tests.Support {
     /// <summary>
-    /// Starts the program as the Player does (Main in the first scene, LoadingLevel in the Loading
-    /// scene) on a fresh engine, with the sample device in a folder of its own; runs frames.
+    /// Starts the program as the Player does (Main in the first scene, the Player's objects in the
+    /// Loading and SuperSensor scenes) on a fresh engine, with the sample device in a folder of its own; runs frames.
     /// </summary>
     internal static class ProgramHost {
         public const float FrameTime = 0.05f;
@@ -53,7 +49,7 @@ namespace Tests.Support {
             }
             Environment.SetEnvironmentVariable("SENSOR_SDK_DEVICES", DeviceFolder);
             if (!_subscribed) {
-                SceneManager.sceneLoaded += AddLoadingLevel;
+                SceneManager.sceneLoaded += Player.Program.OnSceneLoaded;
                 _subscribed = true;
             }
             new GameObject("Main").AddComponent<Main>();
@@ -90,15 +86,6 @@ namespace Tests.Support {
         /// </summary>
         public static void Stop() {
             EngineHost.Reset();
-        }
-
-        private static void AddLoadingLevel(Scene scene, LoadSceneMode mode) {
-            if (scene.name != LevelName.Loading) {
-                return;
-            }
-            LoadingLevel loadingLevel = new GameObject("LoadingLevel").AddComponent<LoadingLevel>();
-            loadingLevel.textLoadingLevelName = new GameObject("TextLoadingLevelName").AddComponent<TMP_Text>();
-            loadingLevel.sliderProgress = new GameObject("SliderProgress").AddComponent<SliderManager>();
         }
 
         private static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string thisFile = "") {
