@@ -144,7 +144,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             _currentFrameIndex = _data.CurrentFrameIndex;
 
             _frameCount.text = $"{_data.CurrentFrameIndex + 1}/{_data.TotalFrameCount}";
-            _timeStamp.text = $"{_data.CurrentTimestamp * Mathf.Pow(10, -9):F3}";
+            _timeStamp.text = $"{_data.CurrentTimestamp * Math.Pow(10, -9):F3}";
 
             if (_data.CurrentFrameIndex <= _data.TotalFrameCount && _data.TotalFrameCount > 0)
             {
