@@ -122,8 +122,6 @@ namespace UnityEngine {
 
     /// <summary>A render target; nothing renders into it.</summary>
     public class RenderTexture : Texture {
-        private RenderTexture() { }
-
         /// <summary>A texture asset of the given size, as a scene holds one; the depth buffer is not kept.</summary>
         public RenderTexture(int width, int height, int depth) {
             this.width = width;
@@ -132,7 +130,7 @@ namespace UnityEngine {
 
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, Experimental.Rendering.GraphicsFormat format,
             int antiAliasing, RenderTextureMemoryless memorylessMode, VRTextureUsage vrUsage, bool useDynamicScale) =>
-            new RenderTexture { width = width, height = height };
+            new RenderTexture(width, height, depthBuffer);
     }
 
     /// <summary>No art ships, so no sprite is ever made; the type is there for the scripts' fields.</summary>

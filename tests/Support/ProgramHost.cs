@@ -11,7 +11,8 @@ using Xunit;
 namespace Tests.Support {
     /// <summary>
     /// Starts the program as the Player does (Main in the first scene, the Player's objects in the
-    /// Loading and SuperSensor scenes) on a fresh engine, with the sample device in a folder of its own; runs frames.
+    /// Loading and SuperSensor scenes) on a fresh engine, with the sample device in a folder of its
+    /// own; runs frames.
     /// </summary>
     internal static class ProgramHost {
         public const float FrameTime = 0.05f;
