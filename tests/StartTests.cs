@@ -51,7 +51,7 @@ namespace Tests {
 
             Directory.Delete(Path.Combine(assets, "StreamingAssets"), true);
             CoroutineManager.StartMonoCoroutine(config.Init());
-            ProgramHost.Frames(3);
+            Assert.True(System.Threading.Tasks.Task.Run(() => ProgramHost.Frames(3)).Wait(5000));
             Assert.Equal(0, config.appConfig.runMode);
             Assert.Equal(1u, config.appConfig.slamFrameCount);
             Assert.True(config.appConfig.printAppLog);

@@ -36,6 +36,13 @@ namespace Tests {
             Assert.Equal(0.3f, scaled.GetPixel(3, 1).a, 2);
             Assert.Equal(2, ImageUtil.ScaleImage(source, 0.5f).width);
             Assert.Null(ImageUtil.ScaleImage(source, 0.1f));
+
+            var colour = new Texture2D(2, 1, TextureFormat.RGB24, false);
+            colour.SetPixel(0, 0, Color.red);
+            colour.SetPixel(1, 0, Color.blue);
+            Color mid = ImageUtil.ScaleImage(colour, 2f).GetPixel(1, 0);
+            Assert.Equal(0.5f, mid.r, 2);
+            Assert.Equal(0.5f, mid.b, 2);
         }
 
         [Fact]
@@ -55,6 +62,8 @@ namespace Tests {
                 screen.ResetResolution();
                 Assert.True(screen.FullScreen && Screen.fullScreen);
                 Assert.Equal(3440, Screen.width);
+                screen.Update();
+                Assert.Equal(2580f, screen.GetCurrentWidth, 2);
                 screen.ResetResolution();
                 Assert.False(screen.FullScreen || Screen.fullScreen);
                 Assert.Equal(1366, Screen.width);
@@ -68,9 +77,15 @@ namespace Tests {
                 Screen.currentResolution = new Resolution { width = 1920, height = 1200 };
                 screen.SwitchFullScreen();
                 Assert.Equal(1920, Screen.width);
+
+                Input.touchSupported = true;
+                screen.SetInitResolution();
+                screen.ResetResolution();
+                Assert.False(screen.FullScreen || Screen.fullScreen);
             } finally {
                 Screen.currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
                 Screen.fullScreen = false;
+                Input.touchSupported = false;
             }
         }
 
@@ -80,6 +95,8 @@ namespace Tests {
             Assert.Equal(new byte[] { 0xFF, 0x00, 0x00 }, ColorConfig.bgrTable[0]);
             Assert.Equal(new byte[] { 0x00, 0x00, 0xFF }, ColorConfig.GetRawData()[..3]);
             Assert.Equal(new byte[] { 0xFF, 0xFF, 0x00 }, ColorConfig.rgbTable[128]);
+            Assert.Equal(new byte[] { 0xFF, 0x81, 0x00 }, ColorConfig.rgbTable[64]);
+            Assert.Equal(new byte[] { 0x00, 0xFF, 0x00 }, ColorConfig.rgbTable[255]);
             Assert.Equal(768, ColorConfig.GetSpeedRawData().Length);
 
             Texture2D speed = ColorConfig.GetSpeedTexture2D();
@@ -112,7 +129,7 @@ namespace Tests {
             var points = new[] { new SdkPoint { x = 1 } };
             var record = new SdkFrameJsonData {
                 positionX = 1, positionY = 2, positionZ = 3, positionTimestamp = 9, positionValid = true,
-                points = points, pointCloudLength = 1, pointCloudValid = true, slamPointCloudLength = 5,
+                points = points, pointCloudLength = 1, pointCloudValid = true, slamPointCloudLength = 5, slamPointCloudValid = true,
                 rgbWidth = 1, rgbHeight = 1, rgbTimestamp = 7, rgbDataString = "12,0,255", rgbValid = true
             };
             var frame = new SdkFrameData();
@@ -122,9 +139,13 @@ namespace Tests {
             Assert.Equal(9ul, frame.positionTimestamp);
             Assert.Same(points, frame.points);
             Assert.Equal(7ul, frame.rgbTimestamp);
-            Assert.True(frame.positionValid && frame.pointCloudValid && frame.rgbValid);
-            Assert.Equal(0u, frame.slamPointCloudLength);
+            Assert.True(frame.positionValid && frame.pointCloudValid && frame.rgbValid && frame.slamPointCloudValid);
+            Assert.Equal(5u, frame.slamPointCloudLength);
             Assert.Equal(new byte[] { 12, 0, 255 }, frame.rgbData);
+
+            new SdkFrameJsonData { positionX = 5 }.ToFrameData(frame);
+            Assert.Empty(frame.rgbData);
+            Assert.False(frame.rgbValid || frame.slamPointCloudValid);
 
             var bad = new SdkFrameJsonData { positionX = 4, rgbDataString = "1,256" };
             Assert.Throws<OverflowException>(() => bad.ToFrameData(frame));
@@ -164,6 +185,7 @@ namespace Tests {
                 LanguageModel.Instance.SetLanguageData(null);
                 Assert.Equal("A", LanguageModel.GetLanguageInfo(1).en);
                 Assert.Null(LanguageModel.GetLanguageInfo(LanguageKey.Language));
+                Assert.Equal("", LanguageModel.GetCurLanguageValue(LanguageKey.Language));
             } finally {
                 LanguageModel.Instance.Init();
                 ProgramHost.Stop();
@@ -214,11 +236,13 @@ namespace Tests {
             FileCommonUtils.FileDelete(file);
             Assert.False(File.Exists(file));
 
-            Directory.CreateDirectory(Path.Combine(assets, "Plugins", "x86_64"));
-            File.WriteAllText(Path.Combine(assets, "Plugins", "x86_64", "VERSION"), "sdk 2.1");
+            string version = Path.Combine(assets, "Plugins", "x86_64", "VERSION");
+            Directory.CreateDirectory(Path.GetDirectoryName(version));
+            File.WriteAllText(version, "sdk 2.1");
             FileCommonUtils.CopyVersionFile();
+            File.WriteAllText(version, "sdk 2.2");
             FileCommonUtils.CopyVersionFile();
-            Assert.Equal("sdk 2.1", File.ReadAllText(Path.Combine(ProgramHost.TempFolder, "VERSION")));
+            Assert.Equal("sdk 2.2", File.ReadAllText(Path.Combine(ProgramHost.TempFolder, "VERSION")));
             Assert.Equal(Application.version.Replace("_", "\n"), File.ReadAllText(Path.Combine(assets, "AppVersion.txt")));
             ProgramHost.Stop();
         }

@@ -15,6 +15,7 @@
 //                                         subscribers are not touched (callers remove theirs).
 //   Input.SetMousePosition(Vector3), Input.SetMouseButton(int, bool), Input.SetKey(KeyCode, bool),
 //   Input.SetAxis(string, float)          the input state; a changed button or key is Down/Up for that frame.
+//   Input.touchSupported                  settable: whether there is a touch screen (false by default).
 //   Application.dataPath, Application.persistentDataPath   settable.
 //   Screen.currentResolution              settable: the display's size (1920x1080 by default); Screen.resolutions
 //                                         ends with it.

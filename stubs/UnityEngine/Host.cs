@@ -20,7 +20,8 @@ namespace UnityEngine {
 
         public static Vector3 mousePosition { get; private set; }
 
-        public static bool touchSupported => false;
+        /// <summary>Host: whether the device has a touch screen; false until the host sets it.</summary>
+        public static bool touchSupported { get; set; }
 
         public static bool GetMouseButton(int button) => Buttons.Contains(button);
 
@@ -65,6 +66,7 @@ namespace UnityEngine {
         }
 
         internal static void ResetState() {
+            touchSupported = false;
             Buttons.Clear();
             Keys.Clear();
             Axes.Clear();

@@ -22,7 +22,8 @@ namespace UnityEngine.Experimental.Rendering {
 namespace UnityEngine {
     public enum TextureFormat {
         Alpha8 = 1,
-        RGB24 = 3
+        RGB24 = 3,
+        RGBA32 = 4
     }
 
     public enum FilterMode {
@@ -62,7 +63,7 @@ namespace UnityEngine {
         public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
     }
 
-    /// <summary>A texture whose pixels are kept in its format's raw bytes (RGB24: r, g, b; Alpha8: a).</summary>
+    /// <summary>A texture whose pixels are kept in its format's raw bytes (RGB24: r, g, b; RGBA32: r, g, b, a; Alpha8: a).</summary>
     public sealed class Texture2D : Texture {
         private readonly byte[] _data;
 
@@ -75,7 +76,7 @@ namespace UnityEngine {
 
         public TextureFormat format { get; }
 
-        private int Stride => format == TextureFormat.Alpha8 ? 1 : 3;
+        private int Stride => format == TextureFormat.Alpha8 ? 1 : format == TextureFormat.RGBA32 ? 4 : 3;
 
         public void LoadRawTextureData(byte[] data) {
             if (data == null || data.Length < _data.Length) {
@@ -98,7 +99,7 @@ namespace UnityEngine {
             int i = (Coord(y, height) * width + Coord(x, width)) * Stride;
             return format == TextureFormat.Alpha8
                 ? new Color(1f, 1f, 1f, _data[i] / 255f)
-                : (Color)new Color32(_data[i], _data[i + 1], _data[i + 2], 255);
+                : (Color)new Color32(_data[i], _data[i + 1], _data[i + 2], Stride == 4 ? _data[i + 3] : (byte)255);
         }
 
         public void SetPixel(int x, int y, Color color) {
@@ -113,6 +114,9 @@ namespace UnityEngine {
                 _data[i] = c.r;
                 _data[i + 1] = c.g;
                 _data[i + 2] = c.b;
+                if (Stride == 4) {
+                    _data[i + 3] = c.a;
+                }
             }
         }
 
@@ -131,6 +135,13 @@ namespace UnityEngine {
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer, Experimental.Rendering.GraphicsFormat format,
             int antiAliasing, RenderTextureMemoryless memorylessMode, VRTextureUsage vrUsage, bool useDynamicScale) =>
             new RenderTexture(width, height, depthBuffer);
+
+        /// <summary>There is no pool here: a released temporary texture is destroyed.</summary>
+        public static void ReleaseTemporary(RenderTexture temp) {
+            if (temp) {
+                temp.DestroyNow();
+            }
+        }
     }
 
     /// <summary>No art ships, so no sprite is ever made; the type is there for the scripts' fields.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (UnityEngine.Networking), written for this project; it is not Unity's code.
 // UnityWebRequest reads the file a file:// URL (or a plain path) names; there is no network here, so any
-// other URL, like a missing file, gets an empty text.
+// other URL, like a missing file, fails: the request is done, its download handler is not, and the text
+// is empty.
 using System;
 using System.IO;
 
@@ -13,7 +14,7 @@ namespace UnityEngine.Networking {
 
     public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
-    public class UnityWebRequest {
+    public class UnityWebRequest : IDisposable {
         private UnityWebRequest(string url) {
             this.url = url;
         }
@@ -22,9 +23,11 @@ namespace UnityEngine.Networking {
 
         public DownloadHandler downloadHandler { get; } = new DownloadHandler();
 
+        public bool isDone { get; private set; }
+
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri);
 
-        /// <summary>Reads the file at once; the returned operation is done, and so is the download handler.</summary>
+        /// <summary>Reads the file at once; the returned operation is done, and so is the download handler when the file was read.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest() {
             string path = null;
             if (Uri.TryCreate(url, UriKind.Absolute, out var uri) && uri.IsFile) {
@@ -32,11 +35,16 @@ namespace UnityEngine.Networking {
             } else if (Path.IsPathRooted(url ?? "")) {
                 path = url;
             }
-            downloadHandler.text = path != null && File.Exists(path) ? File.ReadAllText(path) : "";
-            downloadHandler.isDone = true;
+            bool found = path != null && File.Exists(path);
+            downloadHandler.text = found ? File.ReadAllText(path) : "";
+            downloadHandler.isDone = found;
+            isDone = true;
             var op = new UnityWebRequestAsyncOperation();
             op.Finish();
             return op;
         }
+
+        /// <summary>Nothing native is held here.</summary>
+        public void Dispose() { }
     }
 }

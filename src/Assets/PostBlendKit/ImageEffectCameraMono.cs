@@ -28,6 +28,11 @@ namespace Assets.PostBlendKit
 
         }
 
+        void OnDestroy()
+        {
+            RenderTexture.ReleaseTemporary(blendTex);
+        }
+
         /// <summary>
         /// 输出混合贴图
         /// </summary>

@@ -125,17 +125,17 @@ namespace Assets.Libs.Config
         /// <param name="rgbList">Number of segments</param>
         private static void Gradient(byte[] start, byte[] end, byte[][] rgbList)
         {
-            byte[] diff = new byte[3];
+            float[] diff = new float[3];
             for (int i = 0; i < 3; i++)
             {
-                diff[i] = (byte)((end[i] - start[i]) / (float)(rgbList.Length - 1));
+                diff[i] = (end[i] - start[i]) / (float)(rgbList.Length - 1);
             }
 
             for (int i = 0; i < rgbList.Length; i++)
             {
                 for (int j = 0; j < 3; j++)
                 {
-                    rgbList[i][j] = (byte)(start[j] + diff[j] * i);
+                    rgbList[i][j] = (byte)Mathf.RoundToInt(start[j] + diff[j] * i);
                 }
             }
 

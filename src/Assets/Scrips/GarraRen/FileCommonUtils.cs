@@ -185,9 +185,8 @@ namespace Assets.Scrips.GarraRen
                 if (!File.Exists(sourceFilePath))
                     return;
                 string destFilePath = destinationDirectory + fileName;
-                // File.Copy without overwrite throws when the destination exists; that error is
-                // only logged.
-                File.Copy(sourceFilePath, destFilePath);
+                // An existing destination is overwritten, so it always holds the current version.
+                File.Copy(sourceFilePath, destFilePath, true);
             }
             catch (Exception ex)
             {

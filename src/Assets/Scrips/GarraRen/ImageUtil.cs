@@ -21,7 +21,7 @@ namespace Assets.Scrips.GarraRen
             int targetHeight = (int)(height * scaleIn);
 
             // 创建一个新的纹理
-            Texture2D result = new Texture2D(targetWidth, targetHeight, TextureFormat.Alpha8, false);
+            Texture2D result = new Texture2D(targetWidth, targetHeight, TextureFormat.RGBA32, false);
             result.wrapMode = TextureWrapMode.Clamp;
             result.filterMode = FilterMode.Bilinear;
 
@@ -42,10 +42,10 @@ namespace Assets.Scrips.GarraRen
 
                     int x1 = Mathf.FloorToInt(sourceX);
                     // For an integral source coordinate, floor equals ceil and the weight is 0, so
-                    // the pixel is copied as is.
-                    int x2 = Mathf.CeilToInt(sourceX);
+                    // the pixel is copied as is. Past the last source pixel the edge pixel is used.
+                    int x2 = Mathf.Min(Mathf.CeilToInt(sourceX), width - 1);
                     int y1 = Mathf.FloorToInt(sourceY);
-                    int y2 = Mathf.CeilToInt(sourceY);
+                    int y2 = Mathf.Min(Mathf.CeilToInt(sourceY), height - 1);
 
                     Color topLeft = sourceTextureIn.GetPixel(x1, y1);
                     Color topRight = sourceTextureIn.GetPixel(x2, y1);

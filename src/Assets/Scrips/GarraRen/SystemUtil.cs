@@ -87,7 +87,7 @@ namespace Assets.Scrips.GarraRen
 
                 // 构建新 PATH 值（追加路径）
                 string newPath = $@"{oldPath};{pathToAdd}";
-                // A quote would break the quoted argument passed to setx, so such a path is
+                // A quote would break the quoted command passed to PowerShell, so such a path is
                 // refused.
                 if (newPath.Contains("\""))
                 {
@@ -95,20 +95,21 @@ namespace Assets.Scrips.GarraRen
                     return;
                 }
 
-                // 写入系统环境变量
+                // 写入系统环境变量: SetEnvironmentVariable keeps the whole value, where setx cuts
+                // it at 1024 characters. A single quote is doubled inside PowerShell's quotes.
                 ProcessStartInfo psi = new ProcessStartInfo()
                 {
-                    FileName = "setx.exe",
-                    Arguments = $@"Path ""{newPath}"" /M", // /M 表示系统级修改
+                    FileName = "powershell.exe",
+                    Arguments = $@"-NoProfile -Command ""[Environment]::SetEnvironmentVariable('Path', '{newPath.Replace("'", "''")}', 'Machine')""", // Machine 表示系统级修改
                     Verb = "runas", // 关键！请求管理员权限
                     UseShellExecute = true,
                     CreateNoWindow = false
                 };
 
-                // Returns without waiting. The log below means only that setx was launched, and
-                // its result is not checked. A declined elevation prompt makes Start throw, which
-                // the catch below logs.
-                Process.Start(psi);
+                // Returns without waiting. The log below means only that PowerShell was launched,
+                // and its result is not checked. A declined elevation prompt makes Start throw,
+                // which the catch below logs.
+                Process.Start(psi)?.Dispose();
                 UnityEngine.Debug.Log($"路径 {pathToAdd} 已添加到系统 PATH 环境变量（需要管理员权限）");
             }
             catch (Exception ex)

@@ -34,6 +34,9 @@ namespace Assets.Scrips.Modules.RsCommon
 
         public void Update()
         {
+            // Screen.SetResolution takes effect at the end of the frame, so the size is read each frame.
+            screenWidth = Screen.width;
+            screenHeight = Screen.height;
         }
 
         public float GetWidthRate
@@ -90,6 +93,7 @@ namespace Assets.Scrips.Modules.RsCommon
                 Screen.SetResolution(resolutions[resolutions.Length - 1].width,
                     resolutions[resolutions.Length - 1].height, true);
                 Screen.fullScreen = true;
+                FullScreen = true;
             }
         }
 

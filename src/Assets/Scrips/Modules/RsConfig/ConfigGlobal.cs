@@ -164,6 +164,7 @@ namespace Assets.Scrips.Modules.RsConfig
             UnityWebRequest request = UnityWebRequest.Get(strConfigPath);
             yield return request.SendWebRequest();
             this.GetAppConfig(request);
+            request.Dispose();
         }
         /// <summary>
         /// 读取AppConfig
@@ -173,7 +174,7 @@ namespace Assets.Scrips.Modules.RsConfig
         {
             try
             {
-                while (!request.downloadHandler.isDone) ;
+                while (!request.isDone) ;
                 string configText = request.downloadHandler.text;
                 AppConfig readConfig = null;
                 {
@@ -205,6 +206,7 @@ namespace Assets.Scrips.Modules.RsConfig
             UnityWebRequest request = UnityWebRequest.Get(strConfigPath);
             yield return request.SendWebRequest();
             this.GetPointCloudColorConfig(request);
+            request.Dispose();
         }
         /// <summary>
         /// 读取PointCloudColorConfig
@@ -214,7 +216,7 @@ namespace Assets.Scrips.Modules.RsConfig
         {
             try
             {
-                while (!request.downloadHandler.isDone) ;
+                while (!request.isDone) ;
                 string configText = request.downloadHandler.text;
                 ColorTable.intensityColors = new Color[256];
                 string[] lines = configText.Split('\n');

@@ -62,6 +62,9 @@ namespace Assets.Scripts.Modules.RsLanguage
         public static string GetCurLanguageValue(int key)
         {
             var languageInfo = GetLanguageInfo(key);
+            // A key without text gives an empty string.
+            if (languageInfo == null)
+                return string.Empty;
             switch (_curLanguage)
             {
                 case Language.Ch:
