@@ -97,11 +97,15 @@ namespace Tests {
             Assert.Equal((1, 1), (clicks, doubles));
             button.OnPointerClick(Pointer(3));
             Assert.Equal((1, 1), (clicks, doubles));
+            button.OnPointerClick(new PointerEventData(EventSystem.current) { clickCount = 1, button = PointerEventData.InputButton.Right });
+            button.interactable = false;
+            button.OnPointerClick(Pointer(1));
+            Assert.Equal((1, 1), (clicks, doubles));
             ProgramHost.Stop();
         }
 
         [Fact]
-        public void ButtonMultipleClickCallsBackFromTheFifthQuickClick() {
+        public void ButtonMultipleClickCallsBackOnTheFifthQuickClick() {
             ProgramHost.ResetEngine();
             ButtonMultipleClick multiple = Make<ButtonMultipleClick>("Multiple");
             int calls = 0;
@@ -120,12 +124,12 @@ namespace Tests {
             Click();
             Assert.Equal(1, calls);
             Click();
-            Assert.Equal(2, calls);
+            Assert.Equal(1, calls);
             ProgramHost.Frames(14);
             for (int i = 0; i < 4; i++) {
                 Click();
             }
-            Assert.Equal(2, calls);
+            Assert.Equal(1, calls);
             ProgramHost.Stop();
         }
 
@@ -262,6 +266,11 @@ namespace Tests {
                 config.edlEnable = false;
                 EventDispatcher.TriggerEvent("OnEdlEnableChange");
                 Assert.True(edl.activeSelf);
+
+                RenderTexture blend = ImageEffectCameraMono.Instance.blendTex;
+                UnityEngine.Object.Destroy(edl);
+                ProgramHost.Frames(1);
+                Assert.True(blend == null);
             } finally {
                 config.edlEnable = false;
                 ProgramHost.Stop();

@@ -7,6 +7,7 @@ using Assets.Scrips.Modules.RsComponents;
 using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsConfig.CameraData;
 using Assets.Scrips.Modules.RsMain.Levels;
+using Assets.Scrips.Modules.RsMain.Levels.LevelUtils;
 using Tests.Support;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -100,6 +101,15 @@ namespace Tests {
                 AssertNear(Vector3.zero, MainCamera.transform.parent.localPosition);
                 Assert.Equal(free.fov, Synced.fieldOfView);
                 Assert.True(Quaternion.identity == Model.localRotation);
+
+                // The scene loaded again in a fixed view starts with that view's model turn and offset.
+                PickFace("Cube_top");
+                Camera before = MainCamera;
+                Singleton<LevelEngine>.Instance.LoadLevel(LevelName.SuperSensor);
+                Assert.True(ProgramHost.FramesUntil(() => before == null && MainCamera != null));
+                ProgramHost.Frames(1);
+                AssertNear(new Vector3(-36f, -4.35f, 0.174999f), MainCamera.transform.parent.localPosition);
+                Assert.True(Quaternion.Euler(0, 0, 90) == Model.localRotation);
             } finally {
                 Stop();
             }
@@ -238,6 +248,18 @@ namespace Tests {
                 // A sideways drag does not pitch.
                 Drag(100, 10);
                 Assert.Equal(pitch, Pitch(), 3);
+
+                // A press over UI dragged onto the scene turns by its own step from there.
+                Input.SetMouseButton(0, false);
+                ProgramHost.Frames(1);
+                EventSystem.pointerOverGameObject = true;
+                Press(0);
+                Input.SetMousePosition(new Vector3(900, 500, 0));
+                ProgramHost.Frames(1);
+                EventSystem.pointerOverGameObject = false;
+                Vector3 forward = Model.localRotation * Vector3.forward;
+                Drag(100, 0);
+                Assert.Equal(50f, Vector3.Angle(forward, Model.localRotation * Vector3.forward), 2);
             } finally {
                 Stop();
             }
@@ -288,6 +310,20 @@ namespace Tests {
                 Drag(100, 20);
                 AssertNear(start, t.position);
                 Assert.Equal(4f, MainCamera.orthographicSize);
+
+                // A drag released over UI leaves no start point: the next press on the scene only takes one.
+                EventSystem.pointerOverGameObject = false;
+                Drag(10, 0);
+                Drag(10, 0);
+                EventSystem.pointerOverGameObject = true;
+                Input.SetMouseButton(1, false);
+                ProgramHost.Frames(1);
+                EventSystem.pointerOverGameObject = false;
+                start = t.position;
+                Input.SetMousePosition(new Vector3(900, 100, 0));
+                Input.SetMouseButton(1, true);
+                ProgramHost.Frames(1);
+                AssertNear(start, t.position);
             } finally {
                 Stop();
             }

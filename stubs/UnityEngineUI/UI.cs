@@ -38,6 +38,11 @@ namespace UnityEngine.UI {
             return interactable && isActiveAndEnabled;
         }
 
+        /// <summary>Whether the control is active and enabled.</summary>
+        public bool IsActive() {
+            return isActiveAndEnabled;
+        }
+
         /// <summary>Press state only drives visual transitions, which are not drawn here.</summary>
         public virtual void OnPointerDown(PointerEventData eventData) {
         }

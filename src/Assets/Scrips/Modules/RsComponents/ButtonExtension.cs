@@ -16,6 +16,11 @@ namespace Assets.Scrips.Modules.RsComponents
 
         public override void OnPointerClick(PointerEventData eventData)
         {
+            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable())
+            {
+                return;
+            }
+
             if (eventData.clickCount == 2)
             {
                 this.OnDoubleClick?.Invoke();

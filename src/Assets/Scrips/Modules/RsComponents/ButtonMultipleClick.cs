@@ -41,6 +41,7 @@ namespace Assets.Scrips.Modules.RsComponents
                     this._clickCount++;
                     if (this._clickCount >= 5)
                     {
+                        this._clickCount = 0;
                         this._callback();
                     }
                 }

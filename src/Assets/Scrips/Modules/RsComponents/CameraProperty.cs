@@ -39,9 +39,12 @@ namespace Assets.Scrips.Modules.RsComponents
         private void Update()
         {
             // Input is ignored while the pointer is over UI, so dragging or scrolling a panel does
-            // not also move the scene.
+            // not also move the scene. The drags start again from where the pointer leaves the UI,
+            // so a press or release over UI leaves no stale start point.
             if (EventSystem.current.IsPointerOverGameObject())
             {
+                _isDrag = false;
+                _lastPosition = Input.mousePosition;
                 return;
             }
 
@@ -77,11 +80,11 @@ namespace Assets.Scrips.Modules.RsComponents
             // Must be cached before MainCameraViewChange, whose fixed-view branch moves this
             // transform's parent.
             _currentCameraTransform = currentCamera.transform;
-            MainCameraViewChange();
             // GameObject.Find returns null when nothing is named "AutomaticDrive", so the scene
-            // must contain it or this throws. On the MainCameraViewChange call above, _modelParent
-            // is still null, so the first pose skips the model rotation and parent offsets.
+            // must contain it or this throws. It is found before the first pose, which a fixed
+            // view applies with the model rotation and parent offset.
             _modelParent = GameObject.Find("AutomaticDrive").transform;
+            MainCameraViewChange();
             SyncAxisModel();
         }
 
@@ -174,8 +177,9 @@ namespace Assets.Scrips.Modules.RsComponents
 
             if (_modelParent != null && config.currentCameraView != 0)
             {
-                // Each fixed view turns the model toward the camera and moves the camera parent to
-                // a view-specific offset. Views not listed leave both unchanged.
+                // Each fixed view turns the model toward the camera and moves the camera parent,
+                // and each synced camera's parent with it, to a view-specific offset. Views not
+                // listed leave both unchanged.
                 switch (config.currentCameraView)
                 {
                     case CameraView.Top:
@@ -202,6 +206,11 @@ namespace Assets.Scrips.Modules.RsComponents
                         _modelParent.localRotation = Quaternion.Euler(new Vector3(0, 180, 0));
                         _currentCameraTransform.parent.localPosition = new Vector3(-36f, -0.4050001f, -1.875f);
                         break;
+                }
+
+                foreach (var c in paramSyncCameraList)
+                {
+                    c.transform.parent.localPosition = _currentCameraTransform.parent.localPosition;
                 }
             }
 
@@ -271,10 +280,12 @@ namespace Assets.Scrips.Modules.RsComponents
             float moveX = Input.GetAxis("Mouse X");
             float moveY = Input.GetAxis("Mouse Y");
 
-            // Translate移动只更新相机父节点
+            // Translate移动只更新相机父节点, and each synced camera's parent takes the same offset.
             _currentCameraTransform.parent.Translate(new Vector3(-moveX * 0.5f, -moveY * 0.5f, 0));
-            // Only localPosition is copied. A synced camera follows this pan only if the camera's
-            // own local position changes.
+            foreach (var c in paramSyncCameraList)
+            {
+                c.transform.parent.localPosition = _currentCameraTransform.parent.localPosition;
+            }
             UpdateCameraListTransform(0);
         }
 

@@ -52,8 +52,8 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
             _currentRotateTime += Time.deltaTime; // 这里是计算继续旋转
             if (_currentRotateTime > AngleRotateInterval)
             {
+                _rawImage.Rotate(Vector3.forward, AngleRotate * _currentRotateTime);
                 _currentRotateTime = 0;
-                _rawImage.Rotate(Vector3.forward, AngleRotate * Time.deltaTime);
             }
 
             _delayTimeRecord += Time.deltaTime; // 这里是检测

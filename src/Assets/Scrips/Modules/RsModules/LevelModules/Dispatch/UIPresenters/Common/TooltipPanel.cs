@@ -17,6 +17,8 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
 
         private Camera _uiCamera;
 
+        private IEnumerator _calculation;
+
         protected override void InitComponent()
         {
             _toolParent = parent.Find("Parent").GetComponent<RectTransform>();
@@ -54,10 +56,18 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
 
         private void OnShowTooltipChange(Vector2 mousePosition, string text, bool active)
         {
+            // A placement still pending from an earlier show is cancelled, so it cannot show the
+            // tooltip after a hide.
+            if (_calculation != null)
+            {
+                CoroutineManager.StopMonoCoroutine(_calculation);
+            }
+
             if (active)
             {
                 _text.text = text;
-                CoroutineManager.StartMonoCoroutine(CalculationLocation(mousePosition));
+                _calculation = CalculationLocation(mousePosition);
+                CoroutineManager.StartMonoCoroutine(_calculation);
             }
             else
             {

@@ -135,6 +135,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Exe
                             //宽高不匹配
                             _texWidthRgb = (int)w;
                             _texHeightRgb = (int)h;
+                            Object.Destroy(_texture2DRgb);
                             _texture2DRgb = new Texture2D(_texWidthRgb, _texHeightRgb, TextureFormat.RGB24, false)
                             {
                                 wrapMode = TextureWrapMode.Clamp,

@@ -73,15 +73,17 @@ namespace Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.BaseData
             data.positionValid = positionValid;
             data.points = points;
             data.slamPoints = slamPoints;
+            data.slamPointCloudLength = slamPointCloudLength;
+            data.slamPointCloudValid = slamPointCloudValid;
             data.pointCloudLength = pointCloudLength;
             data.pointCloudValid = pointCloudValid;
             data.rgbWidth = rgbWidth;
             data.rgbHeight = rgbHeight;
             data.rgbTimestamp = rgbTimestamp;
             // rgbDataString holds decimal byte values separated by commas, for example "12,0,255",
-            // which becomes a 3-byte array. Each item must parse to 0–255, or byte.Parse throws
-            // and the frame is left partly filled.
-            var strings = rgbDataString.Split(',');
+            // which becomes a 3-byte array; a record without RGB data gives an empty array. Each
+            // item must parse to 0–255, or byte.Parse throws and the frame is left partly filled.
+            var strings = string.IsNullOrEmpty(rgbDataString) ? new string[0] : rgbDataString.Split(',');
             data.rgbData = new byte[strings.Length];
             for (int i = 0; i < strings.Length; i++)
             {

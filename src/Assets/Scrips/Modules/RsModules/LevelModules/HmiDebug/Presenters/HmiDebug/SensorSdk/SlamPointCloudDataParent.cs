@@ -154,6 +154,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDe
             for (int i = 0; i < _totalCount; i++) {
                 _slamPointCloudList[i].ClearData();
             }
+            _mesh.Clear();
         }
     }
 }
