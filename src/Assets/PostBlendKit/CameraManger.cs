@@ -1,6 +1,7 @@
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsConfig;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.PostBlendKit
 { 
@@ -24,12 +25,12 @@ namespace Assets.PostBlendKit
 
         private void AddEvent()
         {
-            EventDispatcher.AddEventListener("OnEdlEnableChange", OnEdlEnableChange);
+            EventDispatcher.AddEventListener(EventConst.OnEdlEnableChange, OnEdlEnableChange);
         }
 
         private void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("OnEdlEnableChange", OnEdlEnableChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnEdlEnableChange, OnEdlEnableChange);
         }
 
         void OnDestroy()

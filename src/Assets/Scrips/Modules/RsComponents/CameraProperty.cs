@@ -6,6 +6,7 @@ using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsConfig.CameraData;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsComponents
 {
@@ -90,9 +91,9 @@ namespace Assets.Scrips.Modules.RsComponents
 
         private void AddEvent()
         {
-            EventDispatcher.AddEventListener("MainCameraViewChange", MainCameraViewChange);
-            EventDispatcher.AddEventListener<bool, bool, bool>("OnSplitScreenSwitchChange", OnSplitScreenSwitchChange);
-            EventDispatcher.AddEventListener<float>("UpdateCameraOrthographicRotate", UpdateCameraOrthographicRotate);
+            EventDispatcher.AddEventListener(EventConst.MainCameraViewChange, MainCameraViewChange);
+            EventDispatcher.AddEventListener<bool, bool, bool>(EventConst.OnSplitScreenSwitchChange, OnSplitScreenSwitchChange);
+            EventDispatcher.AddEventListener<float>(EventConst.UpdateCameraOrthographicRotate, UpdateCameraOrthographicRotate);
         }
 
         /// <summary>
@@ -101,9 +102,9 @@ namespace Assets.Scrips.Modules.RsComponents
         /// </summary>
         private void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("MainCameraViewChange", MainCameraViewChange);
-            EventDispatcher.RemoveEventListener<bool, bool, bool>("OnSplitScreenSwitchChange", OnSplitScreenSwitchChange);
-            EventDispatcher.RemoveEventListener<float>("UpdateCameraOrthographicRotate", UpdateCameraOrthographicRotate);
+            EventDispatcher.RemoveEventListener(EventConst.MainCameraViewChange, MainCameraViewChange);
+            EventDispatcher.RemoveEventListener<bool, bool, bool>(EventConst.OnSplitScreenSwitchChange, OnSplitScreenSwitchChange);
+            EventDispatcher.RemoveEventListener<float>(EventConst.UpdateCameraOrthographicRotate, UpdateCameraOrthographicRotate);
         }
 
         private void OnSplitScreenSwitchChange(bool obj, bool needControlNavIn, bool leftRightSplitCallback = true)

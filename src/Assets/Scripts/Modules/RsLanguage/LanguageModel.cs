@@ -1,6 +1,7 @@
 using Assets.Libs.Util.Event;
 using System.Collections.Generic;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scripts.Modules.RsLanguage
 { 
@@ -17,7 +18,7 @@ namespace Assets.Scripts.Modules.RsLanguage
                 // SystemLanguageChange.
                 if (_curLanguage.Equals(value)) return; 
                 _curLanguage = value;
-                EventDispatcher.TriggerEvent("SystemLanguageChange");
+                EventDispatcher.TriggerEvent(EventConst.SystemLanguageChange);
             }
         }
 

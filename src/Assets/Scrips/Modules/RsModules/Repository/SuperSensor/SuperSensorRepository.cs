@@ -5,6 +5,7 @@ using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.SensorSdk;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.Repository.SuperSensor
 {
@@ -54,26 +55,26 @@ namespace Assets.Scrips.Modules.RsModules.Repository.SuperSensor
         {
             if (DeviceData.Update())
             {
-                EventDispatcher.TriggerEvent("OnDeviceStatusChange");
+                EventDispatcher.TriggerEvent(EventConst.OnDeviceStatusChange);
             }
 
             LoadRecordData.Update();
             if (_writeSwitch != SaveRecordData.WriteSwitch)
             {
                 _writeSwitch = SaveRecordData.WriteSwitch;
-                EventDispatcher.TriggerEvent("OnWriteSwitchChange");
+                EventDispatcher.TriggerEvent(EventConst.OnWriteSwitchChange);
             }
 
             if (_readerSwitch != LoadRecordData.ReaderSwitch)
             {
                 _readerSwitch = LoadRecordData.ReaderSwitch;
-                EventDispatcher.TriggerEvent("OnReaderSwitchChange");
+                EventDispatcher.TriggerEvent(EventConst.OnReaderSwitchChange);
             }
 
             if (_loadingSwitch != LoadRecordData.LoadingSwitch)
             {
                 _loadingSwitch = LoadRecordData.LoadingSwitch;
-                EventDispatcher.TriggerEvent("OnLoadSwitchChange");
+                EventDispatcher.TriggerEvent(EventConst.OnLoadSwitchChange);
             }
         }
 
@@ -109,7 +110,7 @@ namespace Assets.Scrips.Modules.RsModules.Repository.SuperSensor
         public void SetPointCloudSize(float size)
         {
             Singleton<ConfigGlobal>.Instance.pointSize = size;
-            EventDispatcher.TriggerEvent("OnPointSizeChange");
+            EventDispatcher.TriggerEvent(EventConst.OnPointSizeChange);
         }
     }
 }

@@ -7,6 +7,7 @@ using Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 using Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters
 {
@@ -72,21 +73,21 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters
             
             DisableAll();
             
-            EventDispatcher.TriggerEvent("OnShowRendering4DPanel", SuperSensorUiPresenterName.SuperSensorMainPanel, true);
-            EventDispatcher.TriggerEvent("OnShowRendering4DPanel", SuperSensorUiPresenterName.ThreeDInteractionPanel, true);
-            EventDispatcher.TriggerEvent("OnShowRendering4DPanel", SuperSensorUiPresenterName.ImageTexturePanel, true);
+            EventDispatcher.TriggerEvent(EventConst.OnShowRendering4DPanel, SuperSensorUiPresenterName.SuperSensorMainPanel, true);
+            EventDispatcher.TriggerEvent(EventConst.OnShowRendering4DPanel, SuperSensorUiPresenterName.ThreeDInteractionPanel, true);
+            EventDispatcher.TriggerEvent(EventConst.OnShowRendering4DPanel, SuperSensorUiPresenterName.ImageTexturePanel, true);
         }
 
         protected override void AddEvent()
         {
             base.AddEvent();
-            EventDispatcher.AddEventListener<string, bool>("OnShowRendering4DPanel", AlivePresenter);
+            EventDispatcher.AddEventListener<string, bool>(EventConst.OnShowRendering4DPanel, AlivePresenter);
         }
 
         protected override void RemoveEvent()
         {
             base.RemoveEvent();
-            EventDispatcher.RemoveEventListener<string, bool>("OnShowRendering4DPanel", AlivePresenter);
+            EventDispatcher.RemoveEventListener<string, bool>(EventConst.OnShowRendering4DPanel, AlivePresenter);
         }
 
         protected override void PreDispose()

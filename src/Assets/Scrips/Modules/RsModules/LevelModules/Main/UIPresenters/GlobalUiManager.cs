@@ -2,6 +2,7 @@ using Assets.Libs.Common;
 using Assets.Libs.Core.Base.Managers;
 using Assets.Libs.Util.Event;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Main.UIPresenters
 {
@@ -31,13 +32,13 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Main.UIPresenters
         protected override void AddEvent()
         {
             base.AddEvent();
-            EventDispatcher.AddEventListener<string, bool>("OnShowGlobalPanel", AlivePresenter);
+            EventDispatcher.AddEventListener<string, bool>(EventConstGlobal.OnShowGlobalPanel, AlivePresenter);
         }
 
         protected override void RemoveEvent()
         {
             base.RemoveEvent();
-            EventDispatcher.RemoveEventListener<string, bool>("OnShowGlobalPanel", AlivePresenter);
+            EventDispatcher.RemoveEventListener<string, bool>(EventConstGlobal.OnShowGlobalPanel, AlivePresenter);
         }
 
         protected override void PreDispose()

@@ -6,6 +6,7 @@ using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {
@@ -35,12 +36,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener<string, Action, Action>("OnShowAlertChange", Show);
+            EventDispatcher.AddEventListener<string, Action, Action>(EventConst.OnShowAlertChange, Show);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener<string, Action, Action>("OnShowAlertChange", Show);
+            EventDispatcher.RemoveEventListener<string, Action, Action>(EventConst.OnShowAlertChange, Show);
         }
 
         protected override void PreDispose()

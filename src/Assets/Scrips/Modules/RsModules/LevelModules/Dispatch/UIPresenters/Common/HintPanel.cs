@@ -5,6 +5,7 @@ using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using System.Collections;
 using TMPro;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {
@@ -26,12 +27,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener<string>("OnShowHintChange", ShowHint);
+            EventDispatcher.AddEventListener<string>(EventConst.OnShowHintChange, ShowHint);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener<string>("OnShowHintChange", ShowHint);
+            EventDispatcher.RemoveEventListener<string>(EventConst.OnShowHintChange, ShowHint);
         }
 
         protected override void PreDispose()

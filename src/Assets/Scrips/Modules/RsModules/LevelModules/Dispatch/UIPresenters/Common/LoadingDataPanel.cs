@@ -6,6 +6,7 @@ using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
 using TMPro;
 using UnityEngine.UI;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {
@@ -56,12 +57,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("OnLoadSwitchChange", OnLoadSwitchChange);
+            EventDispatcher.AddEventListener(EventConst.OnLoadSwitchChange, OnLoadSwitchChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("OnLoadSwitchChange", OnLoadSwitchChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnLoadSwitchChange, OnLoadSwitchChange);
         }
 
         protected override void PreDispose()

@@ -2,6 +2,7 @@ using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
 using Assets.Scripts.Modules.RsLanguage;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {
@@ -60,19 +61,19 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
             if (_delayTimeRecord >= LoadMaxSeconds)
             {
                 _delayTimeRecord = 0;
-                EventDispatcher.TriggerEvent("OnShowHintChange", LanguageModel.GetCurLanguageValue(27));
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(27));
                 Disable();
             }
         }
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener<bool>("OnShowLoading", OnShowLoading);
+            EventDispatcher.AddEventListener<bool>(EventConst.OnShowLoading, OnShowLoading);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener<bool>("OnShowLoading", OnShowLoading);
+            EventDispatcher.RemoveEventListener<bool>(EventConst.OnShowLoading, OnShowLoading);
         }
 
         protected override void PreDispose()

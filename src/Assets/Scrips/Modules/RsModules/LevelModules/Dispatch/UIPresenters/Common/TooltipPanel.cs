@@ -6,6 +6,7 @@ using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using TMPro;
 using UnityEngine;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {
@@ -34,12 +35,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener<Vector2, string, bool>("OnShowTooltipChange", OnShowTooltipChange);
+            EventDispatcher.AddEventListener<Vector2, string, bool>(EventConst.OnShowTooltipChange, OnShowTooltipChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener<Vector2, string, bool>("OnShowTooltipChange", OnShowTooltipChange);
+            EventDispatcher.RemoveEventListener<Vector2, string, bool>(EventConst.OnShowTooltipChange, OnShowTooltipChange);
         }
 
         protected override void PreDispose()

@@ -5,6 +5,7 @@ using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.BaseData;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.ExecutorControl
 {
@@ -67,18 +68,18 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Exe
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener<SdkFrameData, bool>("UpdateSdkFrameData", UpdatesSdkRgbFrameData);
-            EventDispatcher.AddEventListener("UpdateWindowRgbCameraEnableChange", UpdateWindowRgbCameraShow);
-            EventDispatcher.AddEventListener("UpdateWindowRgbCameraClickChange", UpdateWindowRgbCameraShow);
-            EventDispatcher.AddEventListener("OnReaderSwitchChange",OnReaderSwitchChange);
+            EventDispatcher.AddEventListener<SdkFrameData, bool>(EventConst.UpdateSdkFrameData, UpdatesSdkRgbFrameData);
+            EventDispatcher.AddEventListener(EventConst.UpdateWindowRgbCameraEnableChange, UpdateWindowRgbCameraShow);
+            EventDispatcher.AddEventListener(EventConst.UpdateWindowRgbCameraClickChange, UpdateWindowRgbCameraShow);
+            EventDispatcher.AddEventListener(EventConst.OnReaderSwitchChange,OnReaderSwitchChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener<SdkFrameData, bool>("UpdateSdkFrameData", UpdatesSdkRgbFrameData);
-            EventDispatcher.RemoveEventListener("UpdateWindowRgbCameraEnableChange", UpdateWindowRgbCameraShow);
-            EventDispatcher.RemoveEventListener("UpdateWindowRgbCameraClickChange", UpdateWindowRgbCameraShow);
-            EventDispatcher.RemoveEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.RemoveEventListener<SdkFrameData, bool>(EventConst.UpdateSdkFrameData, UpdatesSdkRgbFrameData);
+            EventDispatcher.RemoveEventListener(EventConst.UpdateWindowRgbCameraEnableChange, UpdateWindowRgbCameraShow);
+            EventDispatcher.RemoveEventListener(EventConst.UpdateWindowRgbCameraClickChange, UpdateWindowRgbCameraShow);
+            EventDispatcher.RemoveEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
         }
 
         protected override void AddListener()
@@ -175,7 +176,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Exe
         {
             ConfigGlobal config = Singleton<ConfigGlobal>.Instance;
             config.windowCameraFullScreenType = config.windowCameraFullScreenType == 0 ? 1 : 0;
-            EventDispatcher.TriggerEvent("UpdateWindowRgbCameraClickChange");
+            EventDispatcher.TriggerEvent(EventConst.UpdateWindowRgbCameraClickChange);
         }
 
         /// <summary>

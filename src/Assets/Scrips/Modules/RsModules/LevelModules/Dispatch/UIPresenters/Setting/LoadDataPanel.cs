@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using TMPro;
 using SFB;
 using IO = System.IO;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {
@@ -54,12 +55,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("SystemLanguageChange", SystemLanguageChange);
+            EventDispatcher.AddEventListener(EventConst.SystemLanguageChange, SystemLanguageChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("SystemLanguageChange", SystemLanguageChange);
+            EventDispatcher.RemoveEventListener(EventConst.SystemLanguageChange, SystemLanguageChange);
         }
 
         protected override void OnInitialized()
@@ -123,13 +124,13 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         {
             if (string.IsNullOrEmpty(_openDirectory.text))
             {
-                EventDispatcher.TriggerEvent("OnShowHintChange", LanguageModel.GetCurLanguageValue(24));
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(24));
                 return;
             }
 
             if (LoadTopicItem.selectItem == null)
             {
-                EventDispatcher.TriggerEvent("OnShowHintChange", LanguageModel.GetCurLanguageValue(25));
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(25));
                 return;
             }
 

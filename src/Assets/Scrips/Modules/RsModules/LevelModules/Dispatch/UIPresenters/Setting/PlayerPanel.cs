@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {
@@ -100,12 +101,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.AddEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
         }
         public override void Enable()
         {
@@ -220,7 +221,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             else
             {
                 Disable();
-                EventDispatcher.TriggerEvent("OnShowTooltipChange", Vector2.zero, string.Empty, false);
+                EventDispatcher.TriggerEvent(EventConst.OnShowTooltipChange, Vector2.zero, string.Empty, false);
             }
         }
 
@@ -316,12 +317,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             }
 
             var screenPoint = RectTransformUtility.WorldToScreenPoint(_uiCamera, tooltip.position);
-            EventDispatcher.TriggerEvent("OnShowTooltipChange", screenPoint, text, true);
+            EventDispatcher.TriggerEvent(EventConst.OnShowTooltipChange, screenPoint, text, true);
         }
 
         private void HideTooltipEvent(PointerEventData data)
         {
-            EventDispatcher.TriggerEvent("OnShowTooltipChange", Vector2.zero, string.Empty, false);
+            EventDispatcher.TriggerEvent(EventConst.OnShowTooltipChange, Vector2.zero, string.Empty, false);
         }
 
         private void OnReStart()

@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Data = Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {
@@ -59,12 +60,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("SystemLanguageChange", SystemLanguageChange);
+            EventDispatcher.AddEventListener(EventConst.SystemLanguageChange, SystemLanguageChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("SystemLanguageChange", SystemLanguageChange);
+            EventDispatcher.RemoveEventListener(EventConst.SystemLanguageChange, SystemLanguageChange);
         }
 
         protected override void OnInitialized()
@@ -170,7 +171,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             
             if (list.Count == 0)
             {
-                EventDispatcher.TriggerEvent("OnShowHintChange",
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange,
                     LanguageModel.GetCurLanguageValue(23));
                 return;
             }

@@ -9,6 +9,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using CameraView = Assets.Scrips.Modules.RsConfig.CameraData.CameraView;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {
@@ -94,14 +95,14 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("UpdateWindowRgbCameraEnableChange", UpdateWindowRgbCameraShow);
-            EventDispatcher.AddEventListener("UpdateWindowRgbCameraClickChange", UpdateWindowRgbCameraShow);
+            EventDispatcher.AddEventListener(EventConst.UpdateWindowRgbCameraEnableChange, UpdateWindowRgbCameraShow);
+            EventDispatcher.AddEventListener(EventConst.UpdateWindowRgbCameraClickChange, UpdateWindowRgbCameraShow);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("UpdateWindowRgbCameraEnableChange", UpdateWindowRgbCameraShow);
-            EventDispatcher.RemoveEventListener("UpdateWindowRgbCameraClickChange", UpdateWindowRgbCameraShow);
+            EventDispatcher.RemoveEventListener(EventConst.UpdateWindowRgbCameraEnableChange, UpdateWindowRgbCameraShow);
+            EventDispatcher.RemoveEventListener(EventConst.UpdateWindowRgbCameraClickChange, UpdateWindowRgbCameraShow);
         }
 
         protected override void OnInitialized()
@@ -124,7 +125,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             var config = Singleton<ConfigGlobal>.Instance.CameraConfig;
             _btnLeft.gameObject.SetActive(config.currentCameraView != CameraView.FrontView);
             _btnLefRight.gameObject.SetActive(config.currentCameraView != CameraView.FrontView);
-            EventDispatcher.TriggerEvent("MainCameraViewChange");
+            EventDispatcher.TriggerEvent(EventConst.MainCameraViewChange);
         }
 
         private void UpdateView(string faceName)
@@ -230,12 +231,12 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         private void OnBtnLeftRotate()
         {
-            EventDispatcher.TriggerEvent<float>("UpdateCameraOrthographicRotate", -90);
+            EventDispatcher.TriggerEvent<float>(EventConst.UpdateCameraOrthographicRotate, -90);
         }
         
         private void OnBtnRightRotate()
         {
-            EventDispatcher.TriggerEvent<float>("UpdateCameraOrthographicRotate", 90);
+            EventDispatcher.TriggerEvent<float>(EventConst.UpdateCameraOrthographicRotate, 90);
         }
 
         private void UpdateWindowRgbCameraShow()

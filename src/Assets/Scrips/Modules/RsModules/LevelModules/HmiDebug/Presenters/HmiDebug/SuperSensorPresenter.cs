@@ -11,6 +11,7 @@ using Assets.Libs.Core.Interface;
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.BaseData;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDebug {
     public class SuperSensorPresenter : BasePresenter, IUpdate {
@@ -89,7 +90,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDe
                     _clearTickCount = currentTickCount;
                     _sensorFramePointCloudItem.RenderFrame(ref dataIn, isTimeOut);
                     _slamPointCloudParent.RenderFrame(ref dataIn);
-                    EventDispatcher.TriggerEvent("UpdateSdkFrameData", dataIn, isTimeOut);
+                    EventDispatcher.TriggerEvent(EventConst.UpdateSdkFrameData, dataIn, isTimeOut);
                 }
                 if (dataIn != null) {
                     SdkFrameDataPool.Instance.Recycle(dataIn);

@@ -11,6 +11,7 @@ using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.SensorSdk;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.SuperSensor
 {
@@ -65,7 +66,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             // opens or closes a device.
             if (Singleton<SuperSensorRepository>.Instance.LoadRecordData.ReaderSwitch)
             {
-                EventDispatcher.TriggerEvent("OnShowHintChange",LanguageModel.GetCurLanguageValue(29) );
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange,LanguageModel.GetCurLanguageValue(29) );
                 return;
             }
 
@@ -92,7 +93,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
                 {
                     int ret = SensorSdkApi.OperatorDevice(uuid, 1);
                     Debug.Log($"send {uuid} {1}  return :{ret}");
-                    EventDispatcher.TriggerEvent("OnShowHintChange",$"{uuid} online");
+                    EventDispatcher.TriggerEvent(EventConst.OnShowHintChange,$"{uuid} online");
                 }
             }
             sdkDeviceEvent = dataIn;
@@ -123,7 +124,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
                 {
                     // The hint is shown only when the open device was online, so repeated calls do
                     // not repeat it.
-                    EventDispatcher.TriggerEvent("OnShowHintChange", $"{uuid} offline");
+                    EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, $"{uuid} offline");
                 }
             }
             sdkDeviceEvent.eventType = 0;
@@ -184,15 +185,15 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("OnDeviceStatusChange", OnDeviceStatusChange);
-            EventDispatcher.AddEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.AddEventListener(EventConst.OnDeviceStatusChange, OnDeviceStatusChange);
+            EventDispatcher.AddEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
 
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("OnDeviceStatusChange", OnDeviceStatusChange);
-            EventDispatcher.RemoveEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnDeviceStatusChange, OnDeviceStatusChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
 
         }
         /// <summary>

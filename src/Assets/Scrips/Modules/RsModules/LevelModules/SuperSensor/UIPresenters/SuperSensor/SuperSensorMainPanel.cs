@@ -9,6 +9,8 @@ using Assets.Scripts.Modules.RsLanguage;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Assets.Scrips.Modules.RsModules.Event;
+using Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters;
 
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.SuperSensor
@@ -125,16 +127,16 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
 
         protected override void AddEvent()
         {
-            EventDispatcher.AddEventListener("OnPointSizeChange", OnPointSizeChange);
-            EventDispatcher.AddEventListener("OnWriteSwitchChange", OnStartWriteChange);
-            EventDispatcher.AddEventListener("SystemLanguageChange", SystemLanguageChange);
+            EventDispatcher.AddEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
+            EventDispatcher.AddEventListener(EventConst.OnWriteSwitchChange, OnStartWriteChange);
+            EventDispatcher.AddEventListener(EventConst.SystemLanguageChange, SystemLanguageChange);
         }
 
         protected override void RemoveEvent()
         {
-            EventDispatcher.RemoveEventListener("OnPointSizeChange", OnPointSizeChange);
-            EventDispatcher.RemoveEventListener("OnWriteSwitchChange", OnStartWriteChange);
-            EventDispatcher.RemoveEventListener("SystemLanguageChange", SystemLanguageChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnWriteSwitchChange, OnStartWriteChange);
+            EventDispatcher.RemoveEventListener(EventConst.SystemLanguageChange, SystemLanguageChange);
         }
 
 
@@ -154,7 +156,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             if (!config.pointSize.Equals(arg0))
             {
                 config.pointSize = arg0;
-                EventDispatcher.TriggerEvent("OnPointSizeChange");
+                EventDispatcher.TriggerEvent(EventConst.OnPointSizeChange);
             }
         }
 
@@ -167,7 +169,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             if (!config.pointSize.Equals(0.005f))
             {
                 config.pointSize = 0.005f;
-                EventDispatcher.TriggerEvent("OnPointSizeChange");
+                EventDispatcher.TriggerEvent(EventConst.OnPointSizeChange);
             }
         }
 
@@ -227,7 +229,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             _buttonRgbImageSelect.enabled = config.enableSensorRgbCamera;
             SetSdkShowConfig();
 
-            EventDispatcher.TriggerEvent("UpdateWindowRgbCameraEnableChange");
+            EventDispatcher.TriggerEvent(EventConst.UpdateWindowRgbCameraEnableChange);
         }
 
         private void UpdateFramePointCloudEnable()
@@ -237,7 +239,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             Debug.Log($"enableFrame : {config.enableFramePointCloud}");
             SetSdkShowConfig();
 
-            EventDispatcher.TriggerEvent("UpdateFramePointCloudEnableChange");
+            EventDispatcher.TriggerEvent(EventConst.UpdateFramePointCloudEnableChange);
         }
 
         private void UpdateSlamPointCloudEnable()
@@ -246,7 +248,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             _buttonSlamEnableSelect.enabled = config.enableSlamPointCloud;
             Debug.Log($"enableSlam : {config.enableSlamPointCloud}");
             SetSdkShowConfig();
-            EventDispatcher.TriggerEvent("UpdateSlamPointCloudEnableChange");
+            EventDispatcher.TriggerEvent(EventConst.UpdateSlamPointCloudEnableChange);
         }
 
         /// <summary>
@@ -265,7 +267,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
         /// </summary>
         private void OnLoadStartClick()
         {
-            EventDispatcher.TriggerEvent<string, bool>("OnShowRendering4DPanel", "LoadDataPanel", true);
+            EventDispatcher.TriggerEvent<string, bool>(EventConst.OnShowRendering4DPanel, SuperSensorUiPresenterName.LoadDataPanel, true);
         }
 
         /// <summary>
@@ -281,7 +283,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
         /// </summary>
         private void OnSaveStartClick()
         {
-            EventDispatcher.TriggerEvent<string, bool>("OnShowRendering4DPanel", "SaveDataPanel", true);
+            EventDispatcher.TriggerEvent<string, bool>(EventConst.OnShowRendering4DPanel, SuperSensorUiPresenterName.SaveDataPanel, true);
         }
 
         private void OnLanguageSwitchCnClick()
@@ -334,7 +336,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
                 return;
             }
 
-            EventDispatcher.TriggerEvent<string, bool>("OnShowRendering4DPanel", "DeviceMangerPanel", true);
+            EventDispatcher.TriggerEvent<string, bool>(EventConst.OnShowRendering4DPanel, SuperSensorUiPresenterName.DeviceMangerPanel, true);
         }
 
         #endregion
@@ -482,7 +484,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
 
 
             var pos = RectTransformUtility.WorldToScreenPoint(_uiCamera, content.position);
-            EventDispatcher.TriggerEvent<Vector2, string, bool>("OnShowTooltipChange", pos, outStr, true);
+            EventDispatcher.TriggerEvent<Vector2, string, bool>(EventConst.OnShowTooltipChange, pos, outStr, true);
         }
 
         /// <summary>
@@ -491,7 +493,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
         /// <param name="data"></param>
         private void HideTooltipEvent(PointerEventData data)
         {
-            EventDispatcher.TriggerEvent<Vector2, string, bool>("OnShowTooltipChange", Vector2.zero, string.Empty,
+            EventDispatcher.TriggerEvent<Vector2, string, bool>(EventConst.OnShowTooltipChange, Vector2.zero, string.Empty,
                 false);
         }
 

@@ -5,6 +5,7 @@ using Assets.Plugins.SensorSdk.Scripts;
 using Assets.Scrips.Modules.RsConfig;
 using UnityEngine;
 using UnityEngine.Rendering;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDebug.SensorSdk {
     public class SensorSlamPointCloudItem {
@@ -41,11 +42,11 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDe
         }
         
         public void AddEvent() {
-            EventDispatcher.AddEventListener("OnPointSizeChange", OnPointSizeChange);
+            EventDispatcher.AddEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
         }
         
         public void RemoveEvent() {
-            EventDispatcher.RemoveEventListener("OnPointSizeChange", OnPointSizeChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
         }
 
         public void RenderFrame(ref Repository.SuperSensor.Data.BaseData.SdkFrameData dataIn, bool isTImeOut) {

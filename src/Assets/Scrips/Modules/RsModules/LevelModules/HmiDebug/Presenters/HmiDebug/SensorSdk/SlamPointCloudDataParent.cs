@@ -6,6 +6,7 @@ using Assets.Plugins.SensorSdk.Scripts;
 using Assets.Scrips.Modules.RsConfig;
 using UnityEngine;
 using UnityEngine.Rendering;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDebug.SensorSdk {
     public class SlamPointCloudDataParent {
@@ -56,13 +57,13 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDe
         }
         
         public void AddEvent() {
-            EventDispatcher.AddEventListener("OnPointSizeChange", OnPointSizeChange);
-            EventDispatcher.AddEventListener("UpdateSlamPointCloudEnableChange", UpdateSlamPointCloudEnableChange);
+            EventDispatcher.AddEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
+            EventDispatcher.AddEventListener(EventConst.UpdateSlamPointCloudEnableChange, UpdateSlamPointCloudEnableChange);
         }
         
         public void RemoveEvent() {
-            EventDispatcher.RemoveEventListener("OnPointSizeChange", OnPointSizeChange);
-            EventDispatcher.RemoveEventListener("UpdateSlamPointCloudEnableChange", UpdateSlamPointCloudEnableChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
+            EventDispatcher.RemoveEventListener(EventConst.UpdateSlamPointCloudEnableChange, UpdateSlamPointCloudEnableChange);
         }
         
         public void RenderFrame(ref Repository.SuperSensor.Data.BaseData.SdkFrameData dataIn) {

@@ -5,6 +5,7 @@ using Assets.Plugins.SensorSdk.Scripts;
 using Assets.Scrips.Modules.RsConfig;
 using UnityEngine;
 using UnityEngine.Rendering;
+using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDebug.SensorSdk {
     public class SlamPointCloudParent {
@@ -52,15 +53,15 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDe
         }
         
         public void AddEvent() {
-            EventDispatcher.AddEventListener("OnPointSizeChange", OnPointSizeChange);
-            EventDispatcher.AddEventListener("UpdateSlamPointCloudEnableChange", UpdateSlamPointCloudEnableChange);
-            EventDispatcher.AddEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.AddEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
+            EventDispatcher.AddEventListener(EventConst.UpdateSlamPointCloudEnableChange, UpdateSlamPointCloudEnableChange);
+            EventDispatcher.AddEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
         }
         
         public void RemoveEvent() {
-            EventDispatcher.RemoveEventListener("OnPointSizeChange", OnPointSizeChange);
-            EventDispatcher.RemoveEventListener("UpdateSlamPointCloudEnableChange", UpdateSlamPointCloudEnableChange);
-            EventDispatcher.RemoveEventListener("OnReaderSwitchChange", OnReaderSwitchChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
+            EventDispatcher.RemoveEventListener(EventConst.UpdateSlamPointCloudEnableChange, UpdateSlamPointCloudEnableChange);
+            EventDispatcher.RemoveEventListener(EventConst.OnReaderSwitchChange, OnReaderSwitchChange);
         }
         
         public void RenderFrame(ref Repository.SuperSensor.Data.BaseData.SdkFrameData dataIn) {
