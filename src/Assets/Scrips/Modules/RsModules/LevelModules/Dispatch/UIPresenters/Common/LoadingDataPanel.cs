@@ -81,7 +81,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
         private void UpdateProgress()
         {
             uint progress = _data.GetProgress();
-            _title.text = $"{LanguageModel.GetCurLanguageValue(28)} {progress}%";
+            _title.text = $"{LanguageModel.GetCurLanguageValue(LanguageKey.LoadingData)} {progress}%";
             _progress.value = progress * 1f / 100;
         }
 

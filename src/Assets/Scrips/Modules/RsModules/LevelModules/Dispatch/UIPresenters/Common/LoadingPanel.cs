@@ -61,7 +61,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Com
             if (_delayTimeRecord >= LoadMaxSeconds)
             {
                 _delayTimeRecord = 0;
-                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(27));
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(LanguageKey.OperationTimedOut));
                 Disable();
             }
         }

@@ -124,13 +124,13 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         {
             if (string.IsNullOrEmpty(_openDirectory.text))
             {
-                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(24));
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(LanguageKey.PleaseSelectFilePath));
                 return;
             }
 
             if (LoadTopicItem.selectItem == null)
             {
-                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(25));
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange, LanguageModel.GetCurLanguageValue(LanguageKey.PleaseSelectMainControlTopic));
                 return;
             }
 
@@ -184,10 +184,10 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         private void SystemLanguageChange()
         {
-            parent.Find("TopLeft/MainPanel/Tip").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(7);
-            parent.Find("TopLeft/MainPanel/DirectorySelect/Tip").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(20);
-            parent.Find("TopLeft/MainPanel/TopicSelect/Tip").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(21);
-            parent.Find("TopLeft/MainPanel/StartLoad/Text (TMP)").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(22);
+            parent.Find("TopLeft/MainPanel/Tip").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(LanguageKey.PlayData);
+            parent.Find("TopLeft/MainPanel/DirectorySelect/Tip").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(LanguageKey.OpenDirectory);
+            parent.Find("TopLeft/MainPanel/TopicSelect/Tip").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(LanguageKey.SelectTheMainFrameControlTopic);
+            parent.Find("TopLeft/MainPanel/StartLoad/Text (TMP)").GetComponent<TMP_Text>().text = LanguageModel.GetCurLanguageValue(LanguageKey.StartPlayingData);
         }
     }
 }

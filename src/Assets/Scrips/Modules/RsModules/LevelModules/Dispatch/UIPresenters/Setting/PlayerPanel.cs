@@ -286,22 +286,22 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             switch (objName)
             {
                 case "PreFrame":
-                    text = LanguageModel.GetCurLanguageValue(11);
+                    text = LanguageModel.GetCurLanguageValue(LanguageKey.PreviousFrame);
                     break;
                 case "NextFrame":
-                    text = LanguageModel.GetCurLanguageValue(12);
+                    text = LanguageModel.GetCurLanguageValue(LanguageKey.NextFrame);
                     break;
                 case "Play":
-                    text = LanguageModel.GetCurLanguageValue(13);
+                    text = LanguageModel.GetCurLanguageValue(LanguageKey.Play);
                     break;
                 case "Pause":
-                    text = LanguageModel.GetCurLanguageValue(14);
+                    text = LanguageModel.GetCurLanguageValue(LanguageKey.Pause);
                     break;
                 case "Exit":
-                    text = LanguageModel.GetCurLanguageValue(15);
+                    text = LanguageModel.GetCurLanguageValue(LanguageKey.ExitPlay);
                     break;
                 case "ReStart":
-                    text = LanguageModel.GetCurLanguageValue(30);
+                    text = LanguageModel.GetCurLanguageValue(LanguageKey.ReStart);
                     break;
             }
 

@@ -172,7 +172,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             if (list.Count == 0)
             {
                 EventDispatcher.TriggerEvent(EventConst.OnShowHintChange,
-                    LanguageModel.GetCurLanguageValue(23));
+                    LanguageModel.GetCurLanguageValue(LanguageKey.PleaseSelectTopic));
                 return;
             }
             _data.StartWriter(list);
@@ -223,15 +223,15 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         private void SystemLanguageChange()
         {
             parent.Find("TopLeft/MainPanel/Tip").GetComponent<TMP_Text>().text =
-                LanguageModel.GetCurLanguageValue(5);
+                LanguageModel.GetCurLanguageValue(LanguageKey.RecordedData);
             parent.Find("TopLeft/MainPanel/DirectorySelect/Tip").GetComponent<TMP_Text>().text =
-                LanguageModel.GetCurLanguageValue(16);
+                LanguageModel.GetCurLanguageValue(LanguageKey.OutputDirectory);
             parent.Find("TopLeft/MainPanel/TopicSelect/Tip").GetComponent<TMP_Text>().text =
-                LanguageModel.GetCurLanguageValue(17);
+                LanguageModel.GetCurLanguageValue(LanguageKey.RecordTopic);
             parent.Find("TopLeft/MainPanel/FileFormat/Tip").GetComponent<TMP_Text>().text =
-                LanguageModel.GetCurLanguageValue(18);
+                LanguageModel.GetCurLanguageValue(LanguageKey.FileFormat);
             parent.Find("TopLeft/MainPanel/StartSave/Text (TMP)").GetComponent<TMP_Text>().text =
-                LanguageModel.GetCurLanguageValue(19);
+                LanguageModel.GetCurLanguageValue(LanguageKey.StartRecordingData);
         }
     }
 

@@ -66,7 +66,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             // opens or closes a device.
             if (Singleton<SuperSensorRepository>.Instance.LoadRecordData.ReaderSwitch)
             {
-                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange,LanguageModel.GetCurLanguageValue(29) );
+                EventDispatcher.TriggerEvent(EventConst.OnShowHintChange,LanguageModel.GetCurLanguageValue(LanguageKey.CanNotOpenDeviceOnPlayingData) );
                 return;
             }
 

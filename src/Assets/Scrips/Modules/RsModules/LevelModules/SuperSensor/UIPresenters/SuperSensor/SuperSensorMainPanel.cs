@@ -431,43 +431,43 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             switch (goName)
             {
                 case "ButtonDeviceSetting":
-                    outStr = LanguageModel.GetCurLanguageValue(3);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.DeviceManager);
                     break;
 
                 case "ButtonLanguageSwitchEn":
-                    outStr = LanguageModel.GetCurLanguageValue(1);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.Ch);
                     break;
 
                 case "ButtonLanguageSwitchCn":
-                    outStr = LanguageModel.GetCurLanguageValue(2);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.En);
                     break;
 
                 case "ButtonRgbImageEnable":
-                    outStr = LanguageModel.GetCurLanguageValue(4);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.RgbaImage);
                     break;
 
                 case "ButtonSaveStart":
-                    outStr = LanguageModel.GetCurLanguageValue(5);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.RecordedData);
                     break;
 
                 case "ButtonSaveStop":
-                    outStr = LanguageModel.GetCurLanguageValue(6);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.StopRecordingData);
                     break;
 
                 case "ButtonLoadStart":
-                    outStr = LanguageModel.GetCurLanguageValue(7);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.PlayData);
                     break;
 
                 case "ButtonFrameEnable":
-                    outStr = LanguageModel.GetCurLanguageValue(8);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.SingleFramePointCloud);
                     break;
 
                 case "ButtonSlamEnable":
-                    outStr = LanguageModel.GetCurLanguageValue(9);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.SlamPointCloud);
                     break;
 
                 case "ButtonTextPointsSize":
-                    outStr = LanguageModel.GetCurLanguageValue(10);
+                    outStr = LanguageModel.GetCurLanguageValue(LanguageKey.SetPointSize);
                     break;
             }
 
