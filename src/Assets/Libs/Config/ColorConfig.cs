@@ -83,7 +83,7 @@ namespace Assets.Libs.Config
 
         public static Texture2D GetSpeedTexture2D()
         {
-            Texture2D t = new Texture2D(1, 256, TextureFormat.RGB24, false);
+            Texture2D t = new Texture2D(1, tableLength, TextureFormat.RGB24, false);
             t.LoadRawTextureData(GetSpeedRawData());
             t.Apply();
             return t;
@@ -163,11 +163,11 @@ namespace Assets.Libs.Config
                 int partTableLength = 0;
                 if (i == alphaBottomList.Length - 1)
                 {
-                    partTableLength = (256 - index);
+                    partTableLength = (tableLength - index);
                 }
                 else
                 {
-                    partTableLength = (int)((alphaBottomList[i] - alphaBottom) * 256 + 0.5);
+                    partTableLength = (int)((alphaBottomList[i] - alphaBottom) * tableLength + 0.5);
                 }
                 byte[][] partTable = new byte[partTableLength][];
                 for (int j = 0; j < partTableLength; j++)
@@ -204,7 +204,7 @@ namespace Assets.Libs.Config
             {
                 rgbTable[index + i] = new byte[] { 0x00, 0xBB, 0x6D };
             }
-            rgbTable[255] = new byte[] { 0x00, 0xBB, 0x6D };
+            rgbTable[tableLength - 1] = new byte[] { 0x00, 0xBB, 0x6D };
         }
 
         private static void InitSpeedRgbTable1()

@@ -54,9 +54,9 @@ namespace Assets.Scrips.Modules.RsComponents
                 return;
             }
 
-            // View 0 is the free 3D view (move, zoom, orbit, pan). Every other view is a fixed
+            // FrontView is the free 3D view (move, zoom, orbit, pan). Every other view is a fixed
             // projection that only pans and changes orthographic size.
-            if (Singleton<ConfigGlobal>.Instance.CameraConfig.currentCameraView == 0)
+            if (Singleton<ConfigGlobal>.Instance.CameraConfig.currentCameraView == CameraView.FrontView)
             {
                 Move();
                 Zoom();
@@ -171,12 +171,12 @@ namespace Assets.Scrips.Modules.RsComponents
             }
 
             // The free view always restores the model to its unrotated pose.
-            if (_modelParent != null && config.currentCameraView == 0)
+            if (_modelParent != null && config.currentCameraView == CameraView.FrontView)
             {
                 _modelParent.localRotation = Quaternion.identity;
             }
 
-            if (_modelParent != null && config.currentCameraView != 0)
+            if (_modelParent != null && config.currentCameraView != CameraView.FrontView)
             {
                 // Each fixed view turns the model toward the camera and moves the camera parent,
                 // and each synced camera's parent with it, to a view-specific offset. Views not
@@ -226,7 +226,7 @@ namespace Assets.Scrips.Modules.RsComponents
             }
 
             var cameraView = Singleton<ConfigGlobal>.Instance.CameraConfig.currentCameraView;
-            if (cameraView == 0)
+            if (cameraView == CameraView.FrontView)
             {
                 return;
             }
@@ -249,7 +249,7 @@ namespace Assets.Scrips.Modules.RsComponents
                 fov = Mathf.Clamp(fov, 20, 70);
             }
 
-            if (config.currentCameraView == 0)
+            if (config.currentCameraView == CameraView.FrontView)
             {
                 fov = Mathf.Clamp(fov, 33, 70);
             }

@@ -166,9 +166,9 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
         private void OnButtonTextPointsSizeClick()
         {
             var config = Singleton<ConfigGlobal>.Instance;
-            if (!config.pointSize.Equals(0.005f))
+            if (!config.pointSize.Equals(ConfigGlobal.PointSizeDefault))
             {
-                config.pointSize = 0.005f;
+                config.pointSize = ConfigGlobal.PointSizeDefault;
                 EventDispatcher.TriggerEvent(EventConst.OnPointSizeChange);
             }
         }
@@ -307,7 +307,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             config.enableSlamPointCloud = false;
             UpdateFramePointCloudEnable();
             UpdateSlamPointCloudEnable();
-            _model.SetPointCloudSize(0.005f);
+            _model.SetPointCloudSize(ConfigGlobal.PointSizeDefault);
         }
 
         /// <summary>
