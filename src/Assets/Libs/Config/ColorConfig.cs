@@ -154,8 +154,7 @@ namespace Assets.Libs.Config
             bgrColorList[6] = new byte[] { 0x1c, 0x40, 0xff };
 
             double alphaBottom = 0;
-            byte[] startColor = new byte[3];
-            startColor = bgrColorList[0];
+            byte[] startColor = bgrColorList[0];
 
             int index = 0;
             for (int i = 0; i < alphaBottomList.Length; i++)
@@ -299,7 +298,7 @@ namespace Assets.Libs.Config
             //set color keys
             colorKey[0].color = Color.white;
             colorKey[0].time = 0.0f;
-            colorKey[1].color = (Color)new Color32(153, 153, 149, 255);
+            colorKey[1].color = new Color32(153, 153, 149, 255);
             colorKey[1].time = 1f;
 
             GradientAlphaKey[] alphaKey = new GradientAlphaKey[2];

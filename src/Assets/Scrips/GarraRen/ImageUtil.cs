@@ -26,7 +26,6 @@ namespace Assets.Scrips.GarraRen
             result.filterMode = FilterMode.Bilinear;
 
             // 设置目标图像的缩放比例
-            Texture2D targetTexture = result;
             float xRatio = 1 / scaleIn;
             float yRatio = xRatio;
 
@@ -61,10 +60,10 @@ namespace Assets.Scrips.GarraRen
                         yWeight
                     );
 
-                    targetTexture.SetPixel(x, y, color);
+                    result.SetPixel(x, y, color);
                 }
             }
-            return targetTexture;
+            return result;
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Assets.Scrips.Modules.RsCommon
 
         private void Update()
         {
-            _timeRecord = _timeRecord += Time.deltaTime;
+            _timeRecord += Time.deltaTime;
             // Uses scaled frame time, so a zero time scale stops collections.
             if (_timeRecord > gcInterval)
             {

@@ -9,7 +9,7 @@ namespace Assets.Scrips.Modules.RsComponents
 
         private float _currentTimeRecoder;
         private bool _isAdd = false;
-        private Color _color = new Color32((byte) 210, (byte) 247, (byte) 255, (byte) 255);
+        private Color _color = new Color32(210, 247, 255, 255);
 
         void Start()
         {

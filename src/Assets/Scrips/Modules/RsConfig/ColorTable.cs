@@ -96,8 +96,8 @@ namespace Assets.Scrips.Modules.RsConfig
                 uint subG = subR - (gBase << 16);
                 uint bBase = subG >> 8;
                 uint subB = subG - (bBase << 8);
-                ampColors[i] = new Color((float)gBase / 255f, (float)bBase / 255f, (float)subB / 255f);
-                ampVectors[i] = new Vector4((float)gBase / 255f, (float)bBase / 255f, (float)subB / 255f, 1);
+                ampColors[i] = new Color(gBase / 255f, bBase / 255f, subB / 255f);
+                ampVectors[i] = new Vector4(gBase / 255f, bBase / 255f, subB / 255f, 1);
             }
             
             tofdColors = new Color[256];
@@ -110,8 +110,8 @@ namespace Assets.Scrips.Modules.RsConfig
                 uint subG = subR - (gBase << 16);
                 uint bBase = subG >> 8;
                 uint subB = subG - (bBase << 8);
-                tofdColors[i] = new Color((float)gBase / 255f, (float)bBase / 255f, (float)subB / 255f);
-                tofdVectors[i] = new Vector4((float)gBase / 255f, (float)bBase / 255f, (float)subB / 255f, 1);
+                tofdColors[i] = new Color(gBase / 255f, bBase / 255f, subB / 255f);
+                tofdVectors[i] = new Vector4(gBase / 255f, bBase / 255f, subB / 255f, 1);
             }
             depthColors = new Color[256];
             depthVectors = new Vector4[256];
@@ -123,8 +123,8 @@ namespace Assets.Scrips.Modules.RsConfig
                 uint subG = subR - (gBase << 16);
                 uint bBase = subG >> 8;
                 uint subB = subG - (bBase << 8);
-                depthColors[i] = new Color((float)gBase / 255f, (float)bBase / 255f, (float)subB / 255f);
-                depthVectors[i] = new Vector4((float)gBase / 255f, (float)bBase / 255f, (float)subB / 255f, 1);
+                depthColors[i] = new Color(gBase / 255f, bBase / 255f, subB / 255f);
+                depthVectors[i] = new Vector4(gBase / 255f, bBase / 255f, subB / 255f, 1);
             }
             return 0;
         }

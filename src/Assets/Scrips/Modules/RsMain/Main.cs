@@ -61,7 +61,7 @@ namespace Assets.Scrips.Modules.RsMain {
                 Application.targetFrameRate = 200; // 设置目标帧率为200帧
             }
             Application.runInBackground = true;
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
             // 渲染管线内置质量设置
             QualitySettings.SetQualityLevel(1);
             GlobalRepository.SetGlobalRoot(this.gameObject);
@@ -88,7 +88,7 @@ namespace Assets.Scrips.Modules.RsMain {
         /// </summary>
         void InitResources() {
             Singleton<RsCommon.ResourceManager>.Instance.Init();
-            ColorConfig.Init();;
+            ColorConfig.Init();
         }
 
         /// <summary>

@@ -181,7 +181,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             float maxValue = _sliderPointsSize.maxValue;
             string normalValue = ((config.pointSize - minValue) / (maxValue - minValue)).ToString("F1");
             _textPointsSize.text = normalValue;
-            _sliderPointsSize.value = (float)config.pointSize;
+            _sliderPointsSize.value = config.pointSize;
             _isUpdateValue = false;
         }
 
