@@ -45,7 +45,7 @@ namespace Assets.Libs.Common
             _mBehaviour.StopCoroutine(routine);
         }
 
-        public static void StopAllCorutine()
+        public static void StopAllCoroutine()
         {
             if (_mBehaviour == null)
             {

@@ -45,7 +45,7 @@ namespace Assets.Libs.Config
         public static Gradient gradient;
         public static Gradient gradientBevRelease;
         public static Gradient gradientBevDarkStyleRelease;
-        public static Gradient gradientBevReleaseWhile;
+        public static Gradient gradientBevReleaseWhite;
         public static Gradient gradientBevReleaseBlack;
         public static Gradient gradientBev;
         public static Gradient gradientDarkStyleBev;
@@ -102,7 +102,7 @@ namespace Assets.Libs.Config
 
             rgbTable = new byte[tableLength][];
 
-            InitSpeedRgbTable1();
+            InitSpeedRgbGradientTable();
 
             InitGradient();
             InitGradientBevRelease();
@@ -114,7 +114,7 @@ namespace Assets.Libs.Config
             InitGradientDarkStyleBevRelease();
             InitGradientDarkStyleBev();
             InitGradientDarkStyleBevCurb();
-            GradientBevReleaseWhile();
+            InitGradientBevReleaseWhite();
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace Assets.Libs.Config
             rgbTable[tableLength - 1] = new byte[] { 0x00, 0xBB, 0x6D };
         }
 
-        private static void InitSpeedRgbTable1()
+        private static void InitSpeedRgbGradientTable()
         {
             byte[] red = new byte[] { 0xFF, 0x00, 0x00 };
             byte[] yellow = new byte[] { 0xFF, 0xFF, 0x00 };
@@ -291,9 +291,9 @@ namespace Assets.Libs.Config
             gradientBevRelease.SetKeys(colorKey, alphaKey);
         }
 
-        private static void GradientBevReleaseWhile()
+        private static void InitGradientBevReleaseWhite()
         {
-            gradientBevReleaseWhile = new Gradient();
+            gradientBevReleaseWhite = new Gradient();
             GradientColorKey[] colorKey = new GradientColorKey[2];
             //set color keys
             colorKey[0].color = Color.white;
@@ -307,7 +307,7 @@ namespace Assets.Libs.Config
             alphaKey[0].time = 0.0f;
             alphaKey[1].alpha = 1f;
             alphaKey[1].time = 1f;
-            gradientBevReleaseWhile.SetKeys(colorKey, alphaKey);
+            gradientBevReleaseWhite.SetKeys(colorKey, alphaKey);
         }
 
         private static void InitGradientDarkStyleBevRelease()

@@ -7,7 +7,7 @@ namespace Assets.Scrips.Modules.RsComponents
     {
         private Image _light;
 
-        private float _currentTimeRecoder;
+        private float _currentTimeRecorder;
         private bool _isAdd = false;
         private Color _color = new Color32(210, 247, 255, 255);
 
@@ -18,10 +18,10 @@ namespace Assets.Scrips.Modules.RsComponents
 
         void Update()
         {
-            _currentTimeRecoder += Time.deltaTime;
-            if (_currentTimeRecoder > 0.05f)
+            _currentTimeRecorder += Time.deltaTime;
+            if (_currentTimeRecorder > 0.05f)
             {
-                _currentTimeRecoder = 0;
+                _currentTimeRecorder = 0;
                 ChangeColor();
             }
         }

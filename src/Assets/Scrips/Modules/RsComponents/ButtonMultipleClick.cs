@@ -29,10 +29,10 @@ namespace Assets.Scrips.Modules.RsComponents
                         return;
                 }
 
-                float tempTime = Time.realtimeSinceStartup;
-                float nowTime = tempTime - _lastClickTime;
-                _lastClickTime = tempTime;
-                if (nowTime > 0.6f)
+                float now = Time.realtimeSinceStartup;
+                float sinceLastClick = now - _lastClickTime;
+                _lastClickTime = now;
+                if (sinceLastClick > 0.6f)
                 {
                     this._clickCount = 1;
                 }

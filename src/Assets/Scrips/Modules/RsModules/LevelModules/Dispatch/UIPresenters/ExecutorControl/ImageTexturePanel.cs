@@ -108,9 +108,9 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Exe
             UpdatesSdkRgbFrameData(null, true);
         }
 
-        private void UpdatesSdkRgbFrameData(SdkFrameData dataIn, bool isTImeOut)
+        private void UpdatesSdkRgbFrameData(SdkFrameData dataIn, bool isTimeOut)
         {
-            if (isTImeOut)
+            if (isTimeOut)
             {
                 ResetData();
                 if (_texture2DRgb != null && _dataRgb != null)

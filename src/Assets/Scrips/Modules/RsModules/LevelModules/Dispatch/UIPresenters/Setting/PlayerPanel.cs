@@ -166,7 +166,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         }
 
         
-        private void OnProgressValueChange(float arg0)
+        private void OnProgressValueChange(float value)
         {
             if (_isUpdateValue)
             {
@@ -181,7 +181,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
             _progressTickCount = tickCount;
 
-            var progress = Mathf.Clamp01(arg0);
+            var progress = Mathf.Clamp01(value);
             var count = ((int) (_totalFrameCount * progress)) - _currentFrameIndex;
 
             _data.SkipFrame(count);

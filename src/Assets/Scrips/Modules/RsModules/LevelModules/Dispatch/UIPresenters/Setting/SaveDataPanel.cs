@@ -179,7 +179,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
             Disable();
         }
 
-        private void OnFileFormatValueChange(int arg0)
+        private void OnFileFormatValueChange(int index)
         {
             if (_isUpdateValue)
             {
@@ -188,9 +188,9 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
             _data.FileFormat = string.Empty;
             var options = _fileFormat.options;
-            if (arg0 <= options.Count - 1)
+            if (index <= options.Count - 1)
             {
-                _data.FileFormat = options[arg0].text.ToText();
+                _data.FileFormat = options[index].text.ToText();
             }
         }
 

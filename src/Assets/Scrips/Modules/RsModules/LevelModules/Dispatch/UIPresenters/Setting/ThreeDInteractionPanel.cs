@@ -28,7 +28,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
 
         private Button _btnReset;
         private Button _btnLeft;
-        private Button _btnLefRight;
+        private Button _btnRight;
         
         private Camera _uiCamera;
 
@@ -36,7 +36,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         {
             _btnReset = parent.Find("TopRight/BtnReset").GetComponent<Button>();
             _btnLeft = parent.Find("TopRight/BtnRotateLeft").GetComponent<Button>();
-            _btnLefRight = parent.Find("TopRight/BtnRotateRight").GetComponent<Button>();
+            _btnRight = parent.Find("TopRight/BtnRotateRight").GetComponent<Button>();
             _axis = parent.Find("TopRight/AxisRoot/AxisParent");
             var mainCamera = Camera.main;
             if (mainCamera != null)
@@ -62,14 +62,14 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         {
             _btnReset.onClick.AddListener(OnBtnResetClick);
             _btnLeft.onClick.AddListener(OnBtnLeftRotate);
-            _btnLefRight.onClick.AddListener(OnBtnRightRotate);
+            _btnRight.onClick.AddListener(OnBtnRightRotate);
         }
 
         protected override void RemoveListener()
         {
             _btnReset.onClick.RemoveListener(OnBtnResetClick);
             _btnLeft.onClick.RemoveListener(OnBtnLeftRotate);
-            _btnLefRight.onClick.RemoveListener(OnBtnRightRotate);
+            _btnRight.onClick.RemoveListener(OnBtnRightRotate);
         }
 
         public override void Update()
@@ -124,7 +124,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Set
         {
             var config = Singleton<ConfigGlobal>.Instance.CameraConfig;
             _btnLeft.gameObject.SetActive(config.currentCameraView != CameraView.FrontView);
-            _btnLefRight.gameObject.SetActive(config.currentCameraView != CameraView.FrontView);
+            _btnRight.gameObject.SetActive(config.currentCameraView != CameraView.FrontView);
             EventDispatcher.TriggerEvent(EventConst.MainCameraViewChange);
         }
 

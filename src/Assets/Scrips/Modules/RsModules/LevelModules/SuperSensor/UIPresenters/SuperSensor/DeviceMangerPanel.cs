@@ -359,7 +359,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             Debug.Log(_sbLog.ToString());
         }
 
-        private void CLear()
+        private void Clear()
         {
             foreach (var data in _deviceItemDictionary.Values)
             {

@@ -145,7 +145,7 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
         /// <summary>
         /// 滑动点云大小
         /// </summary>
-        private void OnSliderPointsSizeChange(float arg0)
+        private void OnSliderPointsSizeChange(float value)
         {
             if (_isUpdateValue)
             {
@@ -153,9 +153,9 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.
             }
 
             var config = Singleton<ConfigGlobal>.Instance;
-            if (!config.pointSize.Equals(arg0))
+            if (!config.pointSize.Equals(value))
             {
-                config.pointSize = arg0;
+                config.pointSize = value;
                 EventDispatcher.TriggerEvent(EventConst.OnPointSizeChange);
             }
         }

@@ -49,8 +49,8 @@ namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDe
             EventDispatcher.RemoveEventListener(EventConst.OnPointSizeChange, OnPointSizeChange);
         }
 
-        public void RenderFrame(ref Repository.SuperSensor.Data.BaseData.SdkFrameData dataIn, bool isTImeOut) {
-            if (isTImeOut) {
+        public void RenderFrame(ref Repository.SuperSensor.Data.BaseData.SdkFrameData dataIn, bool isTimeOut) {
+            if (isTimeOut) {
                 ClearData();
                 return;
             }
