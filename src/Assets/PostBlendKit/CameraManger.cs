@@ -1,7 +1,7 @@
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsConfig;
-using UnityEngine;
 using Assets.Scrips.Modules.RsModules.Event;
+using UnityEngine;
 
 namespace Assets.PostBlendKit
 { 

@@ -4,9 +4,9 @@ using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsConfig.CameraData;
+using Assets.Scrips.Modules.RsModules.Event;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsComponents
 {

@@ -1,7 +1,7 @@
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scripts.Modules.RsLanguage
 { 

@@ -2,10 +2,10 @@ using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
 using Assets.Plugins.SensorSdk.Scripts;
 using Assets.Scrips.Modules.RsConfig;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.SensorSdk;
 using UnityEngine;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.Repository.SuperSensor
 {

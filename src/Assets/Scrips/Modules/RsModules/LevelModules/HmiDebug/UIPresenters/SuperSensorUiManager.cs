@@ -1,13 +1,13 @@
 using Assets.Libs.Core;
 using Assets.Libs.Core.Base.Managers;
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common;
 using Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.ExecutorControl;
 using Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting;
 using Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using UnityEngine;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters
 {

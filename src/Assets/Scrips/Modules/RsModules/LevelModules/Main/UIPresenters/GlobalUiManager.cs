@@ -1,8 +1,8 @@
 using Assets.Libs.Common;
 using Assets.Libs.Core.Base.Managers;
 using Assets.Libs.Util.Event;
-using UnityEngine;
 using Assets.Scrips.Modules.RsModules.Event;
+using UnityEngine;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Main.UIPresenters
 {

@@ -1,11 +1,11 @@
 using Assets.Libs.Common;
 using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using System.Collections;
 using TMPro;
 using UnityEngine;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {

@@ -1,12 +1,12 @@
 using Assets.Libs.Core;
 using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scripts.Modules.RsLanguage;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
 using TMPro;
 using UnityEngine.UI;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {

@@ -1,8 +1,8 @@
 using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scripts.Modules.RsLanguage;
 using UnityEngine;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {

@@ -3,10 +3,10 @@ using Assets.Libs.Common;
 using Assets.Libs.Core;
 using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using TMPro;
 using UnityEngine;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Common
 {

@@ -2,10 +2,10 @@ using Assets.Libs.Core;
 using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsConfig;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.BaseData;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.ExecutorControl
 {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scripts.Modules.RsLanguage;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
@@ -11,7 +12,6 @@ using UnityEngine.UI;
 using TMPro;
 using SFB;
 using IO = System.IO;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {

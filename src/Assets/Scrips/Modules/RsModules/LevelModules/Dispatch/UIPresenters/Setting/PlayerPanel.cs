@@ -7,11 +7,11 @@ using Assets.Scripts.Modules.RsLanguage;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
 using Assets.Scrips.GarraRen;
+using Assets.Scrips.Modules.RsModules.Event;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {

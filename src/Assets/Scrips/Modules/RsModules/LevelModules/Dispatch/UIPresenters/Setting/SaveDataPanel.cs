@@ -4,13 +4,13 @@ using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.GarraRen;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scripts.Modules.RsLanguage;
 using SFB;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Data = Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {

@@ -5,11 +5,11 @@ using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsCommon;
 using Assets.Scrips.Modules.RsComponents;
 using Assets.Scrips.Modules.RsConfig;
+using Assets.Scrips.Modules.RsModules.Event;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using CameraView = Assets.Scrips.Modules.RsConfig.CameraData.CameraView;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.Dispatch.UIPresenters.Setting
 {

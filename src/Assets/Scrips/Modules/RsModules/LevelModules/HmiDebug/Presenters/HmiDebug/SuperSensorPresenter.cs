@@ -10,8 +10,8 @@ using Assets.Libs.Core;
 using Assets.Libs.Core.Interface;
 using Assets.Libs.Util.Event;
 using Assets.Scrips.Modules.RsConfig;
-using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.BaseData;
 using Assets.Scrips.Modules.RsModules.Event;
+using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.BaseData;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDebug {
     public class SuperSensorPresenter : BasePresenter, IUpdate {

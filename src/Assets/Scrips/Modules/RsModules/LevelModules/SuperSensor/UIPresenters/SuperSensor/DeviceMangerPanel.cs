@@ -5,13 +5,13 @@ using Assets.Libs.Core.Base.Presenters;
 using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
 using Assets.Plugins.SensorSdk.Scripts;
+using Assets.Scrips.Modules.RsModules.Event;
 using Assets.Scripts.Modules.RsLanguage;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor.Data.SensorSdk;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.SuperSensor
 {

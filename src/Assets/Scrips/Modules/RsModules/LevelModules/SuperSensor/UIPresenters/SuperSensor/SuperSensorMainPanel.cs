@@ -5,12 +5,12 @@ using Assets.Plugins.SensorSdk.Scripts;
 using Assets.Scrips.Modules.RsConfig;
 using Assets.Scrips.Modules.RsModules.Repository.SuperSensor;
 using Assets.Scrips.GarraRen;
+using Assets.Scrips.Modules.RsModules.Event;
+using Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters;
 using Assets.Scripts.Modules.RsLanguage;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Assets.Scrips.Modules.RsModules.Event;
-using Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.UIPresenters;
 
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.SuperSensor.UIPresenters.SuperSensor

@@ -3,9 +3,9 @@ using Assets.Libs.Core;
 using Assets.Libs.Util.Event;
 using Assets.Plugins.SensorSdk.Scripts;
 using Assets.Scrips.Modules.RsConfig;
+using Assets.Scrips.Modules.RsModules.Event;
 using UnityEngine;
 using UnityEngine.Rendering;
-using Assets.Scrips.Modules.RsModules.Event;
 
 namespace Assets.Scrips.Modules.RsModules.LevelModules.HmiDebug.Presenters.HmiDebug.SensorSdk {
     public class SensorFramePointCloudItem {
